@@ -1,0 +1,37 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BoosterDialog: Dialog
+{
+    public void OnClickFreeBooster(int cacheValue)
+    {
+        // A saved rewardVideoView count of at least 62 or an available video lets the ad proceed;
+        // otherwise a message dialog is shown.
+        if (!(SingletonMono<DataManager>.I.saveData.rewardVideoView >= 62 ||
+            SingletonMono<AdsManager>.I.IsVideoAvaiable()))
+        {
+            MessageDialogParams paramss = new MessageDialogParams();
+            #region [txt_not_available_ads]
+            paramss.msg = "Ads not available! Please come back later!";
+            #endregion
+
+            DialogManager.Show(DialogIndex.MessageDialog, paramss);
+            return;
+        }
+
+        SingletonMono<AdsManager>.I.ShowVideoAdsPanel(status =>
+        {
+
+            // boostPower rises by 3 only when the ad ends without error and cacheValue is 0.
+            if (status == AdsManager.AdsVideoEndError.None)
+            {
+                if (cacheValue == 0)
+                {
+                    SingletonMono<DataManager>.I.saveData.boostPower += 3;
+                }
+            }
+        });
+
+    }
+}

@@ -1,0 +1,26 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class IdleState : StateData {
+    private NpcControl _parent;
+
+    //--------------------------------------------------
+    override public void ExcuseState() {
+        // Runs on every update, so the idle pose keeps turning toward a moving enemy.
+        _parent.UpdateFacingEnemy();
+    }
+
+    override public void EnterState() {
+        _parent.animator.Play("idle_4_3");
+    }
+
+    override public void CheckNextState()
+    {
+        _parent.aiControl.IdleStateThinking();
+    }
+
+    override public void ExitState() { }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+
+public class LoadMainMenu : MonoBehaviour {
+    public CanvasGroup canv;
+    public Text progressTx;
+	public Image LoadingImage;
+
+	IEnumerator LoadAsyncScene(int _index) {
+		var async = SceneManager.LoadSceneAsync (_index);
+		int i = 0;
+		// Progress is cut to a whole percent, e.g. 0.456 shows 45%; the loop ends at 100.
+		while (i < 100) {
+			i = (int)(async.progress * 100f);
+			progressTx.text = string.Format ("{0}%", i);
+			yield return null;
+		}
+	}
+
+	public void HideBackground(){
+		LoadingImage.DOFade (0f, 0.3f);
+		canv.DOFade (0f, 0.3f).OnComplete (()=>{
+			gameObject.SetActive(false);
+		});
+	}
+
+	public void ShowBackground(int _insceneIndex) {
+        gameObject.SetActive(true);
+		LoadingImage.DOFade (1f, 0.3f);
+        canv.DOFade(1f, 0.3f).OnComplete(() => {
+			// No callback here. The overlay stays until HideBackground is called.
+			StartCoroutine ("LoadAsyncScene", _insceneIndex);
+        });
+    }
+}
