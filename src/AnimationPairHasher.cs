@@ -3,6 +3,7 @@ using Spine;
 
 internal partial class AnimationPairHasher
 {
+    internal static AnimationPairHasher Instance;
     static AnimationPairHasher()
     {
         Instance = new AnimationPairHasher();

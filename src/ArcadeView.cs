@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class ArcadeView : BaseView
+public partial class ArcadeView : View
 {
     #region [events]
 

@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// Holds guard until blockTime runs out, then hands control back to the AI.
 /// </summary>
-public class BlockState : NpcState
+public class NPCBlockState : BasicState
     {
         private NpcControl _parent;
+        public NPCBlockState(NpcControl fighter) { _stateID = StateID.BlockStateID; _parent = fighter; }
         // Duration of block study, after time out NPC will try to find better ways to stay alive.
         float blockTime;
 

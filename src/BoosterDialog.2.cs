@@ -1,8 +1,7 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BoosterDialog: Dialog
+public partial class BoosterDialog: BaseDialog
 {
     public void OnClickFreeBooster(int cacheValue)
     {
@@ -20,7 +19,7 @@ public class BoosterDialog: Dialog
             return;
         }
 
-        SingletonMono<AdsManager>.I.ShowVideoAdsPanel(status =>
+        SingletonMono<AdsManager>.I.ShowVideo(status =>
         {
 
             // boostPower rises by 3 only when the ad ends without error and cacheValue is 0.

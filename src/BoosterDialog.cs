@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Pre-match booster picker. Slot 0 is power, 1 is HP and 2 is ki, in BoosterUsed, both Text arrays
 /// and boostType.
 /// </summary>
-public class BoosterDialog : BaseDialog
+public partial class BoosterDialog : BaseDialog
 {
     public Text[] BoosterRemainText;
 

@@ -1,10 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class BuyPoorComboPack1Dialog: Dialog
+public partial class BuyPoorComboPack1Dialog: BaseDialog
 {
     #region [time limit]
 

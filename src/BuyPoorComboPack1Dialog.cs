@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BuyPoorComboPack1Dialog : BaseDialog
+public partial class BuyPoorComboPack1Dialog : BaseDialog
 {
   public Text LBL_LIMIT;
   private int GamePackId = 10;

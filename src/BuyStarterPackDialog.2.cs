@@ -1,10 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BuyStarterPackDialog : Dialog
+public partial class BuyStarterPackDialog : BaseDialog
 {
     /// <summary>
     /// Opens the starter pack dialog after a wait, with default parameters.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BuyStarterPackDialog : BaseDialog
+public partial class BuyStarterPackDialog : BaseDialog
 {
   public Text LBL_LIMIT;
   private int GamePackId = 6;

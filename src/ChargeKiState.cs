@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class ChargeKiState : NpcState {
+public class NPCChargeEnergyState : BasicState {
     private NpcControl _parent;
+    public NPCChargeEnergyState(NpcControl fighter) { _stateID = StateID.ChargeEnergyStateID; _parent = fighter; }
 
     // Is charge fx active?
     bool isActiveCharge = false;

@@ -3,10 +3,11 @@ using UnityEngine;
 /// <summary>
 /// One hit of a combo. _comboIndex picks which atkData entry of the current power data it uses.
 /// </summary>
-public class ComboAttackState : NpcState
+public class NPCAtkComboState : BasicState
     {
         private int _comboIndex;
         private NpcControl _parent;
+        public NPCAtkComboState(NpcControl fighter, int comboIndex) { _stateID = StateID.AtkComboStateID; _parent = fighter; _comboIndex = comboIndex; }
 
         private float _runStateTime;
         private AtkStateData stateData;

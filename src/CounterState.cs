@@ -6,12 +6,13 @@ using Random = UnityEngine.Random;
 
 #endregion
 
-public class CounterState : StateData {
+public class NPCCounterState : BasicState {
     //******************************************************************************
     // Member
     //******************************************************************************
 
     private NpcControl                          _parent;
+    public NPCCounterState(NpcControl fighter) { _stateID = StateID.CounterStateID; _parent = fighter; }
     private float                               _runStateTime;
     private float                               _counterSpeed;
     private Vector2                             _counterDirection;
@@ -57,7 +58,7 @@ public class CounterState : StateData {
 
         _parent.animator.Play("Counter_prepare");
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
-        _parent.audioHandle.PlaySound(SoundIndex.Counter);
+        _parent.audioHandle.PlaySound(SoundIndex.COUNTER);
 
         // The counter only becomes active through ReloadState, so on entry the stance is just the
         // prepare pose.

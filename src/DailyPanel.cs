@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class DailyPanel : Dialog
+public class DailyPanel : BaseDialog
 {
     
     /// <summary>

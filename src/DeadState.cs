@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class DeadState : NpcState {
+public class NPCDeadState : BasicState {
     private NpcControl _parent;
+    public NPCDeadState(NpcControl fighter) { _stateID = StateID.NullStateID; _parent = fighter; }
     private float gravity;
     private float friction;
     

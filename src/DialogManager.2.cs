@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public partial class DialogManager : Singleton<DialogManager>
+public partial class DialogManager : SingletonMono<DialogManager>
 {
     /// <summary>
     /// Lets the current frame finish before the last shown dialog is destroyed.
@@ -12,6 +12,6 @@ public partial class DialogManager : Singleton<DialogManager>
     private IEnumerator DestroyLastShowedDialogAtEndOfFrame()
     {
         yield return new WaitForEndOfFrame();
-        DestroyLastShowedDialog();
+        Hide();
     }
 }

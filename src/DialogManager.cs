@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// Keeps open dialogs as a stack. Only the last one shown is current and can be hidden, and hiding
 /// it walks the one beneath back in.
 /// </summary>
-public class DialogManager : SingletonMono<DialogManager>
+public partial class DialogManager : SingletonMono<DialogManager>
 {
     private Dictionary<DialogIndex, string> dialogConfigs;
 

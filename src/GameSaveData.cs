@@ -234,7 +234,7 @@ public class GameSaveData
         List<ConfigFighterRecord> record = ConfigDataManager.configFighter.records;
         for (int i = 0; i < record.Count; i++)
         {
-            if(record[i].price_type == Currency.FREE && record[i].unlock_price == 0)
+            if(record[i].price_type == CurrencyType.FREE && record[i].unlock_price == 0)
             {
                 unlockCharacter_.Add(ConfigDataManager.configFighter.records[i].name);
             }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class HitReactionState : NpcState {
+public class NPCHitNormalState : BasicState {
     private NpcControl _parent;
+    public NPCHitNormalState(NpcControl fighter) { _stateID = StateID.HitNormalStateID; _parent = fighter; }
     public HitData hitData;
     public Vector2 hitDirection;
     private float _runStateTime;

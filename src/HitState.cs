@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class HitState : NpcState {
+public class NPCHitHardState : BasicState {
     private NpcControl _parent;
+    public NPCHitHardState(NpcControl fighter) { _stateID = StateID.HitHardStateID; _parent = fighter; }
 
     public HitData hitData;
     public Vector2 hitDirection;

@@ -4,8 +4,9 @@ using UnityEngine;
 
 #endregion
 
-public class IdleState : StateData {
+public class NPCIdleState : BasicState {
     private NpcControl _parent;
+    public NPCIdleState(NpcControl fighter) { _stateID = StateID.IdleStateID; _parent = fighter; }
 
     //--------------------------------------------------
     override public void ExcuseState() {

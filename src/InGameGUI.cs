@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,7 +8,7 @@ using UnityEngine.UI;
 /// Singleton holding the banner references and the coroutines that play intro and knockout
 /// sequences.
 /// </summary>
-public class InGameGUI : Singleton<InGameGUI>
+public class InGameGUI : SingletonMono<InGameGUI>
 {
     [Header("Extra")]
     [SerializeField] public Transform readyImg;

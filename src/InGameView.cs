@@ -4,7 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InGameView : BaseView
+public class InGameView : View
 {
     #region [common methods]
 

@@ -1,12 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public partial class MenuView : BaseView
+public partial class MenuView : View
 {
     #region [daily login]
 
@@ -19,7 +18,7 @@ public partial class MenuView : BaseView
         do
         {
             OBJ_DAILY_LOGIN_NOTE.SetActive(false);
-            LBL_DAILY_LOGIN_TIME.text = FormatTime(GetSecondsToNextDay());
+            LBL_DAILY_LOGIN_TIME.text = SecondToString(SecondUntilMindnightAway());
             yield return new WaitForSeconds(0.761f);
         } while (DateTimeHelper.GetTimeNow().Day == SingletonMono<DataManager>.I.saveData.dayLogin);
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using AFramework;
 using Random = UnityEngine.Random;
 
-public class MenuView : View
+public partial class MenuView : View
 {
 	public DailyTaskPanel OBJ_DAILY_TASK_PANEL;
 	public GameObject OBJ_DAILY_TASK_NOTE;

@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Moves the fighter along the AI-set moveDirection, easing velocity toward the target speed.
 /// </summary>
-public class MoveState : NpcState {
+public class NPCMoveState : BasicState {
     private NpcControl _parent;
+    public NPCMoveState(NpcControl fighter) { _stateID = StateID.MoveStateID; _parent = fighter; }
 
     private Vector2
             _velocity;

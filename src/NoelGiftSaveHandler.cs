@@ -2,7 +2,7 @@ using AFramework;
 using GarneVik.Utils;
 using UnityEngine;
 
-public class NoelGiftSaveHandler
+public class NoelGiftSaveHandler : AFramework.ISaveData
 {
     NoelGiftManager.SaveData saveData;
 

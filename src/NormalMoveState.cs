@@ -1,9 +1,10 @@
 using UnityEngine;
 
-public class NormalMoveState : StateData {
+public class NPCNormalMoveState : BasicState {
 
     //Member-----------------------------------------------------------------
     private NpcControl      _parent;
+    public NPCNormalMoveState(NpcControl fighter) { _stateID = StateID.NormalMoveStateID; _parent = fighter; }
 
     private bool            isLeftHand;
     /// <summary>
@@ -63,7 +64,7 @@ public class NormalMoveState : StateData {
         while (true) {
             _parent.KI -= stateData.kiCost;
             _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.DofusAtk);
+            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
 
             if (isLeftHand)
                 _parent.animator.Play("Normal_Skill_8");
@@ -77,7 +78,7 @@ public class NormalMoveState : StateData {
             isLeftHand = !isLeftHand;
             _parent.KI -= stateData.kiCost;
             _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.Project);
+            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
 
             if (isLeftHand)
             {
@@ -112,7 +113,7 @@ public class NormalMoveState : StateData {
             isLeftHand = !isLeftHand;
             _parent.KI -= stateData.kiCost;
             _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.LeftHandSkill);
+            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
 
             if (isLeftHand)
             {
@@ -126,7 +127,7 @@ public class NormalMoveState : StateData {
             isLeftHand = !isLeftHand;
             _parent.KI -= stateData.kiCost;
             _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.RightHandSkill);
+            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
 
             if (isLeftHand)
             {

@@ -1,4 +1,3 @@
-using Command10.GameData;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 
@@ -324,7 +323,7 @@ public class PlayerControl : BaseCharacter
         {
             // A blocked hit reloads the current state as a non-combo attack. The block effect and
             // sound play only during a combo.
-            AtkReloadParam param = new AtkReloadParam(isComboAtk: false, isHitWholeBoss: true);
+            AtkReloadParam param = new AtkReloadParam(false, true);
             currentState.ReloadState(param);
 
             //effect variale
@@ -348,7 +347,7 @@ public class PlayerControl : BaseCharacter
             audioHandle.PlaySound(_hitData.hitSound);
             if (stateID == StateID.AtkComboStateID)
             {
-                AtkReloadParam param2 = new AtkReloadParam(isComboAtk: true, isHitWholeBoss: false);
+                AtkReloadParam param2 = new AtkReloadParam(true, false);
                 currentState.ReloadState(param2);
             }
         }

@@ -95,11 +95,11 @@ public class PlayerSaveData
 		foreach (ConfigFighterRecord configFighterRecord in ConfigDataManager.configFighter.records)
 		{
 			// Null records are skipped.
-			if (configFighterRecord != null && configFighterRecord.start)
+			if (configFighterRecord != null && configFighterRecord.price_type == CurrencyType.FREE && configFighterRecord.unlock_price == 0)
 			{
-				// Starters are added to SaveManager.Instance.saveData, so the list created above
+				// Starters are added to DataManager's saveData, so the list created above
 				// only receives them when this object is that instance.
-				SaveManager.Instance.saveData.UnlockNewCharacter(configFighterRecord.name);
+				SingletonMono<DataManager>.I.saveData.UnlockNewCharacter(configFighterRecord.name);
 			}
 		}
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-public partial class PrepareFightView : BaseView
+public partial class PrepareFightView : View
 {
     #region [flying p1,p2]
 
@@ -17,7 +17,7 @@ public partial class PrepareFightView : BaseView
 
         ((RectTransform)p2Image.transform).DOAnchorPosX(-733, -0.579f).SetEase(Ease.OutSine);
         yield return new WaitForSeconds(1.181f);
-        StartFight();
+        enterBattle();
     }
 
     #endregion

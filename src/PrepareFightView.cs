@@ -4,7 +4,7 @@ using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
 
-public class PrepareFightView : View
+public partial class PrepareFightView : View
 {
   public SkeletonGraphic p1Image;
   public SkeletonGraphic p2Image;

@@ -1,4 +1,4 @@
-public class StrongDashAttackState
+public class StrongDashAttackState : BasicState
 {
     private PlayerControl _parent;
     private float _runStateTime;

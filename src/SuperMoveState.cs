@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// A dash strike that pushes along a direction fixed at entry until it connects.
 /// </summary>
-public class SuperMoveState : NpcState {
+public class NPCSuperMoveState : BasicState {
     private NpcControl _parent;
+    public NPCSuperMoveState(NpcControl fighter) { _stateID = StateID.SuperMoveStateID; _parent = fighter; }
 
     private float _runStateTime;
     private float _pushSpeed;

@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Teleports next to the opponent. Every dash start pays kiCost.
 /// </summary>
-public class TeleportDashState : NpcState {
+public class NPCDashState : BasicState {
     private NpcControl _parent;
+    public NPCDashState(NpcControl fighter) { _stateID = StateID.DashStateID; _parent = fighter; }
     private DashStateData stateData;
     private float _runStateTime;
 

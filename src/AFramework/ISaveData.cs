@@ -1,0 +1,9 @@
+namespace AFramework
+{
+    public interface ISaveData
+    {
+        object GetData();
+        void SetData(string data);
+        void RegisterSaveData();
+    }
+}

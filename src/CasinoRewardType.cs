@@ -1,0 +1,1 @@
+public enum CasinoRewardType { ZENIE, DIAMOND, FIGHTER }

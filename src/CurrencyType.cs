@@ -1,0 +1,1 @@
+public enum CurrencyType { FREE, ZENIE, DIAMOND, ADS, DIRECT_ADS, COMMING_SOON, NOEL_GIFT }

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class DailyTaskData
+{
+    public int number;
+    public bool isClaimed;
+}

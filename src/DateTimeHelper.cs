@@ -1,0 +1,9 @@
+using System;
+
+public static class DateTimeHelper
+{
+    public static DateTime GetTimeNow()
+    {
+        return DateTime.Now;
+    }
+}

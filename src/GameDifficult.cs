@@ -1,0 +1,1 @@
+public enum GameDifficult { EASY, MEDIUM, HARD, HELL }

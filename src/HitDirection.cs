@@ -1,0 +1,1 @@
+public enum HitDirection { None, Horizontal, Vertical }

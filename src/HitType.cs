@@ -1,0 +1,1 @@
+public enum HitType { Normal, Hard, Broken }

@@ -1,0 +1,1 @@
+public enum MenuSoundIndex { CLICK, BACK, CHOOSE }

@@ -1,0 +1,1 @@
+public enum MusicIndex { MAIN, ARCADE, PREPARE }

@@ -1,0 +1,1 @@
+public enum TaskIndex { None, WantToAtk, WantToStrongAtk, WantToCounter, WantToNormalMove, WantToUltimateMove, WantToChargeEnergy, WantToTransform }
