@@ -21,13 +21,65 @@ public class InGameGUI : SingletonMono<InGameGUI>
     /// time.
     /// </summary>
     [SerializeField] public bool startShowDeadOne = false;
+    public Hub p1Hub;
+    public Hub p2Hub;
+    public Button pauseButton;
+
+    void Awake()
+    {
+        pauseButton.onClick.AddListener(() => ViewManager.SwitchView(ViewIndex.PauseView));
+        HideAll();
+        ShowHubs(true);
+    }
+
+    /// <summary>
+    /// Hides the banners, the hubs and the pause button (RewardView's screen).
+    /// </summary>
+    public void HideAll()
+    {
+        readyImg.gameObject.SetActive(false);
+        fightImg.gameObject.SetActive(false);
+        koImg.gameObject.SetActive(false);
+        winImg.gameObject.SetActive(false);
+        loseImg.gameObject.SetActive(false);
+        ShowHubs(false);
+    }
+
+    public void ShowHubs(bool isShow)
+    {
+        p1Hub.gameObject.SetActive(isShow);
+        p2Hub.gameObject.SetActive(isShow);
+        pauseButton.gameObject.SetActive(isShow);
+    }
+
+    // OnDead runs again on every blow that lands on a fallen fighter; restarting by name keeps one.
+    public void ActShowNewEnemy()
+    {
+        StopCoroutine("ShowDeadOne");
+        StartCoroutine("ShowDeadOne");
+    }
+
+    public void ActEndFight(bool isWin)
+    {
+        StopCoroutine("EndFight");
+        StartCoroutine("EndFight", isWin);
+    }
+
+    IEnumerator EndFight(bool isWin)
+    {
+        yield return StartCoroutine(isWin ? WinAniamtion() : LoseAniamtion());
+        yield return new WaitForSeconds(1f);
+        ViewManager.SwitchView(ViewIndex.RewardView);
+    }
 
     IEnumerator ShowingReadyImg()
     {
-        readyImg.DOScale(571f, 777f);
-        yield return new WaitForSeconds(693f);
-        readyImg.DOScale(-1089f, 544f);
-        yield return new WaitForSeconds(-638f);
+        readyImg.gameObject.SetActive(true);
+        readyImg.localScale = Vector3.zero;
+        readyImg.DOScale(1f, 0.3f);
+        yield return new WaitForSeconds(1f);
+        readyImg.DOScale(0f, 0.3f);
+        yield return new WaitForSeconds(0.3f);
         readyImg.gameObject.SetActive(false);
     }
 
@@ -36,8 +88,8 @@ public class InGameGUI : SingletonMono<InGameGUI>
         fightImg.gameObject.SetActive(true);
         // Reset to zero so every showing tweens from the same starting scale.
         fightImg.transform.localScale = Vector3.zero;
-        fightImg.DOScale(-897f, 271f);
-        yield return new WaitForSeconds(1270f);
+        fightImg.DOScale(1f, 0.3f);
+        yield return new WaitForSeconds(1f);
         fightImg.gameObject.SetActive(false);
     }
 
@@ -47,9 +99,10 @@ public class InGameGUI : SingletonMono<InGameGUI>
     public IEnumerator WinAniamtion()
     {
         koImg.gameObject.SetActive(true);
-        yield return new WaitForSeconds(-887f);
-        koImg.DOScale(950f, 464f);
-        yield return new WaitForSeconds(434f);
+        koImg.localScale = Vector3.zero;
+        yield return new WaitForSeconds(0.3f);
+        koImg.DOScale(1f, 0.3f);
+        yield return new WaitForSeconds(1f);
         koImg.gameObject.SetActive(false);
         winImg.gameObject.SetActive(true);
     }
@@ -57,9 +110,10 @@ public class InGameGUI : SingletonMono<InGameGUI>
     public IEnumerator LoseAniamtion()
     {
         koImg.gameObject.SetActive(true);
-        yield return new WaitForSeconds(538f);
-        koImg.DOScale(515f, 914f);
-        yield return new WaitForSeconds(-1442f);
+        koImg.localScale = Vector3.zero;
+        yield return new WaitForSeconds(0.3f);
+        koImg.DOScale(1f, 0.3f);
+        yield return new WaitForSeconds(1f);
         koImg.gameObject.SetActive(false);
         loseImg.gameObject.SetActive(true);
     }
@@ -75,7 +129,7 @@ public class InGameGUI : SingletonMono<InGameGUI>
         {
             if (startShowDeadOne)
             {
-                yield return new WaitForSeconds(423f);
+                yield return new WaitForSeconds(1f);
                 break;
             }
             yield return null;

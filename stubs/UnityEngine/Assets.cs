@@ -24,6 +24,7 @@ namespace UnityEngine
     {
         public Vector2 mainTextureScale = Vector2.one;
         public Vector2 mainTextureOffset;
+        public void SetTextureOffset(string name, Vector2 offset) { mainTextureOffset = offset; }
     }
 
     /// <summary>A blank clip: silence of the given length.</summary>

@@ -21,6 +21,7 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
+        public GameObject[] GetRootGameObjects() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(Engine.LiveObjects(), go => go.transform.parent == null));
     }
 
     public static class SceneManager
