@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// What a user does on the screen: taps, clicks, typing, held keys, waiting; and what the screen
+/// shows. The command loop and the tests both act through it.
+/// </summary>
+public static class Host
+{
+    public const float Frame = 1f / 60f;
+
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds && !Engine.quitRequested; t += Frame) Engine.Step(Frame);
+    }
+
+    public static View CurrentView() => Private<View>(SingletonMono<ViewManager>.I, "currentView");
+
+    /// <summary>The open dialogs, top first.</summary>
+    public static List<BaseDialog> Dialogs()
+    {
+        var list = Private<List<BaseDialog>>(SingletonMono<DialogManager>.I, "activeDialogs");
+        return list == null ? new List<BaseDialog>() : Enumerable.Reverse(list).Where(d => d && d.gameObject.activeInHierarchy).ToList();
+    }
+
+    /// <summary>Calls a public method of the top dialog, else of the current view, or of a script in its children.</summary>
+    public static void Tap(string method, string arg = null)
+    {
+        var dialogs = Dialogs();
+        Component screen = dialogs.Count > 0 ? dialogs[0] : (Component)CurrentView();
+        foreach (var script in screen.GetComponentsInChildren<MonoBehaviour>())
+        {
+            var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            if (m == null) continue;
+            var args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType) };
+            m.Invoke(script, args);
+            return;
+        }
+        throw new ArgumentException("no method " + method + " on " + screen.name);
+    }
+
+    /// <summary>Invokes the onClick of the button at a path under the top dialog or the current view.</summary>
+    public static void Click(string path) => Find(path).GetComponent<Button>().onClick.Invoke();
+
+    public static void Type(string path, string text) => Find(path).GetComponent<InputField>().text = text;
+
+    /// <summary>Holds a key down while frames run (0 seconds: one frame).</summary>
+    public static void Hold(KeyCode key, float seconds)
+    {
+        Input.SetKey(key, true);
+        Engine.Step(Frame);
+        Wait(seconds - Frame);
+        Input.SetKey(key, false);
+    }
+
+    static Transform Find(string path)
+    {
+        foreach (var screen in Dialogs().Cast<Component>().Append(CurrentView()).Where(s => s))
+        {
+            var t = screen.transform.Find(path);
+            if (t != null) return t;
+        }
+        var parts = path.Split('/', 2);
+        foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
+            if (root.name == parts[0] && (parts.Length == 1 || root.transform.Find(parts[1]) != null))
+                return parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+        throw new ArgumentException("nothing at " + path);
+    }
+
+    /// <summary>The scene, the current view, the open dialogs and every active Text on them.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        var view = CurrentView();
+        sb.AppendLine("== scene " + SceneManager.GetActiveScene().name + " | view " + (view ? view.GetType().Name + " (" + view.viewID + ")" : "-"));
+        foreach (var dialog in Dialogs()) Texts(sb, "dialog " + dialog.dialogID, dialog.transform);
+        if (view) Texts(sb, "view", view.transform);
+        return sb.ToString();
+    }
+
+    static void Texts(StringBuilder sb, string title, Transform root)
+    {
+        sb.AppendLine("-- " + title);
+        foreach (var text in root.GetComponentsInChildren<Text>())
+            if (text.text.Length > 0) sb.AppendLine("  " + PathOf(text.transform, root) + ": " + text.text);
+    }
+
+    static string PathOf(Transform t, Transform root) => t == root ? "" : t.parent == root ? t.name : PathOf(t.parent, root) + "/" + t.name;
+
+    static T Private<T>(object target, string field) => target == null ? default(T) :
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+}
