@@ -50,13 +50,13 @@ public static class Host
 
     public static void Type(string path, string text) => Find(path).GetComponent<InputField>().text = text;
 
-    /// <summary>Holds a key down while frames run (0 seconds: one frame).</summary>
-    public static void Hold(KeyCode key, float seconds)
+    /// <summary>Holds keys down together while frames run (0 seconds: one frame).</summary>
+    public static void Hold(float seconds, params KeyCode[] keys)
     {
-        Input.SetKey(key, true);
+        foreach (var key in keys) Input.SetKey(key, true);
         Engine.Step(Frame);
         Wait(seconds - Frame);
-        Input.SetKey(key, false);
+        foreach (var key in keys) Input.SetKey(key, false);
     }
 
     static Transform Find(string path)

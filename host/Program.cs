@@ -30,11 +30,11 @@ public static class Program
                     case "tap": Host.Tap(words[1], words.Length > 2 ? words[2] : null); break;
                     case "click": Host.Click(words[1]); break;
                     case "type": Host.Type(words[1], words.Length > 2 ? words[2] : ""); break;
-                    case "hold": Host.Hold(Enum.Parse<KeyCode>(words[1], true), float.Parse(words[2])); break;
+                    case "hold": Host.Hold(float.Parse(words[2]), Array.ConvertAll(words[1].Split('+'), k => Enum.Parse<KeyCode>(k, true))); break;
                     case "wait": Host.Wait(float.Parse(words[1])); break;
                     case "show": break;
                     case "quit": return 0;
-                    default: Console.WriteLine("commands: tap Method [arg] | click path | type path text | hold KEY seconds | wait seconds | show | quit"); continue;
+                    default: Console.WriteLine("commands: tap Method [arg] | click path | type path text | hold KEY[+KEY] seconds | wait seconds | show | quit"); continue;
                 }
                 Host.Wait(0.5f);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -40,8 +41,8 @@ public static class Scenes
         Prefabs.Fill(ui2d, "UIList", Enum.GetNames(typeof(UI2DManager.UI2D)).Length);
         boot.Add(ui2d.gameObject);
 
-        boot.Add(Pool<ViewManager>("ViewManager", Views()));
-        boot.Add(Pool<DialogManager>("DialogManager", Dialogs()));
+        boot.Add(Pool<ViewManager>("ViewManager", Views().Concat(Shop.Views()).Concat(Match.Views())));
+        boot.Add(Pool<DialogManager>("DialogManager", Dialogs().Concat(Shop.Dialogs()).Concat(Match.Dialogs())));
 
         var start = new GameObject("GameStart").AddComponent<GameStart>();
         start.bootObjects = boot.ToArray();
@@ -77,5 +78,5 @@ public static class Scenes
     }
 
     /// <summary>The number of records of a config table, for the rows a panel shows one per record.</summary>
-    static int ConfigRows(string table) => ((Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(Resources.Load<TextAsset>("Config/" + table).text)["records"]).Count;
+    public static int ConfigRows(string table) => ((Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(Resources.Load<TextAsset>("Config/" + table).text)["records"]).Count;
 }

@@ -36,7 +36,8 @@ public class GiftCodeManager : SingletonMono<GiftCodeManager>, AFramework.ISaveD
         NUM,
     }
 
-    static string _code_url = "https://pastebin.com/raw/";
+    // The host's --giftcode-url option points it at another server.
+    static string _code_url = Environment.GetEnvironmentVariable("GIFTCODE_URL") ?? "https://pastebin.com/raw/";
 
     SaveData _savedata;
 

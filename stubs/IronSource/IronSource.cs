@@ -1,5 +1,6 @@
 // Stand-in for the IronSource ads SDK: a video and an interstitial are always ready and play through at once, raising IronSourceEvents in the network's order.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class IronSourceAdUnits
@@ -51,6 +52,11 @@ public class IronSource
 public static class IronSourceEvents
 {
     static Action<bool> availabilityChanged;
+
+    static IronSourceEvents()
+    {
+        Engine.resetHooks.Add(() => { foreach (var f in typeof(IronSourceEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null); });
+    }
 
     // The network reports its video once initialised; callers subscribe right after init, so each handler hears it on subscribing.
     public static event Action<bool> onRewardedVideoAvailabilityChangedEvent

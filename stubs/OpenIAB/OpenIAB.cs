@@ -1,5 +1,6 @@
 // Stand-in for OpenIAB billing (OnePF): answers unpaid; a purchase succeeds only once a test has called OpenIAB.PayNextPurchaseForTest for its sku.
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +46,11 @@ namespace OnePF
         public static event Action<Inventory> queryInventorySucceededEvent;
         public static event Action<Purchase> purchaseSucceededEvent;
         public static event Action<int, string> purchaseFailedEvent;
+
+        static OpenIABEventManager()
+        {
+            Engine.resetHooks.Add(() => { foreach (var f in typeof(OpenIABEventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null); });
+        }
 
         internal static void BillingSupported() { billingSupportedEvent?.Invoke(); }
         internal static void InventoryQueried(Inventory inventory) { queryInventorySucceededEvent?.Invoke(inventory); }
