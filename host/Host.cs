@@ -46,7 +46,12 @@ public static class Host
     }
 
     /// <summary>Invokes the onClick of the button at a path under the top dialog or the current view.</summary>
-    public static void Click(string path) => Find(path).GetComponent<Button>().onClick.Invoke();
+    public static void Click(string path)
+    {
+        var button = Find(path).GetComponent<Button>();
+        if (!button.interactable) throw new InvalidOperationException(path + " is not interactable");
+        button.onClick.Invoke();
+    }
 
     public static void Type(string path, string text) => Find(path).GetComponent<InputField>().text = text;
 
