@@ -1,0 +1,110 @@
+using System.Linq;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Jobs 13-15, 17, 18: the screens around a fight.</summary>
+public class MatchTests
+{
+    static GameManager Manager => SingletonMono<GameManager>.I;
+
+    [Fact]
+    public void SelectModeShowsTheModeRecordAndSavesTheDifficulty()
+    {
+        Game.Start();
+        Game.Tap("OnStartGame");
+        Assert.Contains("LBL_MODE_NAME: VERSUS 模式", Game.Screen);
+        Assert.Contains("LBL_REWARD: x 100", Game.Screen);
+        Game.Tap("OnSelectMode", 1);
+        Assert.Contains("LBL_REWARD: x???", Game.Screen);
+        Game.Tap("OnSelectMode", 3);
+        Game.Tap("OnDifficultChange");
+        Assert.Contains("LBL_REWARD: x 400", Game.Screen);
+        Assert.Equal(GameDifficult.MEDIUM, Game.Save.gameDifficult);
+        Game.Tap("OnDifficultChange");
+        Game.Tap("OnDifficultChange");
+        Assert.Contains("难度: HELL", Game.Screen);
+        Game.Tap("OnDifficultChange");
+        Assert.Equal(GameDifficult.EASY, Game.Save.gameDifficult);
+
+        Game.Tap("OnGo");
+        Assert.Equal(ViewIndex.VersusView, Host.CurrentView().viewID);
+        Assert.Equal(GameMode.SURVIVALx2, Manager.gameMode);
+        Game.Tap("OnBack");
+        Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
+        Game.Tap("OnBack");
+        Assert.Equal(ViewIndex.MenuView, Host.CurrentView().viewID);
+    }
+
+    static ArcadeView ChooseScreen(int mode)
+    {
+        Game.Start();
+        Game.Tap("OnStartGame");
+        Game.Tap("OnSelectMode", mode);
+        Game.Tap("OnGo");
+        return (ArcadeView)Host.CurrentView();
+    }
+
+    [Fact]
+    public void ChooseFighterRefusesLockedFightersAndPicksTheOpponentWhereTheModeKeepsIt()
+    {
+        var arcade = ChooseScreen((int)GameMode.VERSUS);
+        var records = ConfigDataManager.configFighter.records;
+        int soon = records.FindIndex(r => r.price_type == CurrencyType.COMMING_SOON), locked = records.FindIndex(r => r.name == "MONK");
+        Assert.False(arcade.characterItems[soon].gameObject.activeSelf);
+        Assert.NotNull(arcade.characterItems[locked].IMG_AVATAR.material);
+        Assert.Null(arcade.characterItems[1].IMG_AVATAR.material);
+
+        Game.Tap("OnChooseFighter", locked);
+        Assert.Contains("This warrior is locked!", Game.Screen);
+        Game.Tap("OnBack");
+        Assert.Equal(0, Manager.player);
+        Host.Click("characterItems1/BTN_CHOOSE");
+        Game.Tap("OnChooseFighter", locked);
+        Assert.Equal(1, Manager.player);
+        Assert.Equal(locked, Manager.npc);
+        Game.Tap("OnNext");
+        Assert.Equal(DialogIndex.BoosterDialog, Host.Dialogs()[0].dialogID);
+
+        ChooseScreen((int)GameMode.SURVIVAL);
+        Game.Tap("OnChooseFighter", 1);
+        Game.Tap("OnChooseFighter", 0);
+        Assert.Equal(0, Manager.player);
+    }
+
+    [Fact]
+    public void BoostersMarkStockUsedOrAddThreeByVideoAndNextSpendsTheChosenOnes()
+    {
+        ChooseScreen((int)GameMode.VERSUS);
+        Game.Save.boostPower = 1;
+        Game.Tap("OnNext");
+        Game.Tap("AdsBoost", 0);
+        Assert.Contains("BoosterUseText0: USED", Game.Screen);
+        Game.Tap("AdsBoost", 1);
+        Host.Click("optionButton");
+        Host.Wait(0.5f);
+        Assert.Equal(3, Game.Save.boostHp);
+        Assert.Contains("BoosterUseText1: USE", Game.Screen);
+        Game.Tap("OnClickFreeBooster", 0);
+        Assert.Equal(4, Game.Save.boostPower);
+
+        Game.Tap("OnNext");
+        Assert.True(Manager.BoostPower);
+        Assert.False(Manager.BoostHp);
+        Assert.Equal(3, Game.Save.boostPower);
+        Assert.Equal(ViewIndex.PrepareFightView, Host.CurrentView().viewID);
+        Host.Wait(6f);
+        Assert.Equal(SceneIndex.Battle, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void TrainingSpendsNoBooster()
+    {
+        ChooseScreen((int)GameMode.TRANING);
+        Game.Save.boostKi = 2;
+        Game.Tap("OnNext");
+        Game.Tap("AdsBoost", 2);
+        Game.Tap("OnNext");
+        Assert.False(Manager.BoostKi);
+        Assert.Equal(2, Game.Save.boostKi);
+    }
+}
