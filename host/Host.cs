@@ -63,7 +63,7 @@ public static class Host
     {
         foreach (var screen in Dialogs().Cast<Component>().Append(CurrentView()).Where(s => s))
         {
-            var t = screen.transform.Find(path);
+            var t = Shop.Find(screen.transform, path);
             if (t != null) return t;
         }
         var parts = path.Split('/', 2);

@@ -1,16 +1,63 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>The shop, IAP shop, casino and offer prefabs.</summary>
 public static class Shop
 {
     public static IEnumerable<Component> Views()
     {
-        yield break;
+        var shop = Prefabs.Make<ShopView>("ShopView");
+        var item = shop.shopItem.AddComponent<ShopItem>();
+        shop.shopItem.transform.SetParent(null);
+        Prefabs.Fill(item);
+        foreach (var c in new Component[] { item.LBL_PRICE, item.VIEWADS, item.IMG_ZENIE, item.IMG_DIAMOND }) c.transform.SetParent(item.BTN_UNLOCK.transform, false);
+        Label(item.OBJ_UNLOCKED, "UNLOCKED");
+        item.OBJ_GOTOSTORE.AddComponent<Button>().image = item.OBJ_GOTOSTORE.AddComponent<Image>();
+        Label(item.OBJ_GOTOSTORE, "GO TO STORE");
+        Engine.MakePrefab(shop.shopItem);
+        yield return shop;
+
+        var iap = Prefabs.Make<IAPShopView>("IAPShopView");
+        Prefabs.Fill(iap, "OBJ_FIRSTPURCHASE", 6);
+        Label(iap.OBJ_STARTER_PACK, "STARTER PACK");
+        yield return iap;
+
+        var casino = Prefabs.Make<CasinoView>("CasinoView");
+        Prefabs.Fill(casino, "RewardImageSprites", Enum.GetNames(typeof(CasinoRewardType)).Length);
+        Prefabs.Fill(casino, "RewardImages", 8);
+        Prefabs.Fill(casino, "RewardTexts", 8);
+        casino.FreeText.text = "FREE";
+        casino.ZeniText.text = "x30";
+        yield return casino;
     }
 
     public static IEnumerable<Component> Dialogs()
     {
-        yield break;
+        foreach (var type in new[] { typeof(YesNoDialog), typeof(AchievementDialog), typeof(BuyZeniDialog), typeof(BuyDiamondDialog),
+            typeof(BuyStarterPackDialog), typeof(BuyComboPack1Dialog), typeof(BuyComboPack2Dialog), typeof(NoelPackDialog) })
+            yield return (Component)typeof(Prefabs).GetMethod("Make").MakeGenericMethod(type).Invoke(null, new object[] { type.Name, null });
+        var packs = new[] { "1", "2", "3", "4", "50", "All" };
+        for (int i = 0; i < packs.Length; i++)
+        {
+            var pack = Prefabs.Make<BuyFighterPackDialog>("BuyFighterPack" + packs[i] + "Dialog");
+            pack.PackIndex = 12 + i;
+            yield return pack;
+        }
+    }
+
+    static void Label(GameObject go, string text) => Prefabs.Make<Text>("label", go.transform).text = text;
+
+    /// <summary>A path under root whose parts may pick the n-th of same-named children: "shopItem(Clone)#2" (the shop's items are clones of one prefab).</summary>
+    public static Transform Find(Transform root, string path)
+    {
+        foreach (var part in path.Split('/'))
+        {
+            var bits = part.Split('#');
+            root = root?.Cast<Transform>().Where(c => c.name == bits[0]).ElementAtOrDefault(bits.Length > 1 ? int.Parse(bits[1]) : 0);
+        }
+        return root;
     }
 }
