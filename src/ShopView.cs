@@ -311,8 +311,8 @@ public class ShopView : View
 								// The save happens after the increment, so progress survives a
 								// restart. Refresh then redraws the watched/price progress on
 								// every item.
-								SingletonMono<DataManager>.I.SaveGameData();
 								SingletonMono<DataManager>.I.ViewRewaredAds();
+								SingletonMono<DataManager>.I.SaveGameData();
 								Refresh();
 							});
 						}
