@@ -12,7 +12,7 @@ public class NPCBlockState : BasicState
 
         public override void CheckNextState()
         {
-            if (blockTime < -999f)
+            if (blockTime < 0)
                 _parent.aiControl.EndCurrentTask();
         }
 

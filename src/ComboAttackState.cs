@@ -34,18 +34,18 @@ public class NPCAtkComboState : BasicState
         public override void EnterState()
         {
             isAiThinking = false;
-            _runStateTime = 173f;
+            _runStateTime = 0;
             _atkSpeed = stateData.spdMax;
             // Direction is captured once on entry, so the lunge keeps its line if the fighter
             // turns.
             _atkDirection = _parent.GetAtkDirection();
             _isHitOP = false;
             _isHitBlock = false;
-            // Only the first hit of the combo starts the animation.
-            if (_comboIndex == 0)
-            {
-                _parent.animator.Play("Atk_Combo_7");
-            }
+            // Step 1's blow is Atk_Combo_7 (ATK_COMBO_2); Atk_Combo_1 is a dash attack's.
+            _parent.animator.Play(_comboIndex == 1 ? "Atk_Combo_7" : "Atk_Combo_" + _comboIndex);
+            _parent.UpdateFacingEnemy();
+            _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
+            _parent.audioHandle.PlaySound(stateData.atkSound);
         }
 
         public override void ExcuseState()
@@ -59,14 +59,11 @@ public class NPCAtkComboState : BasicState
 
                     _parent.moveHandler.moveATK(temp);
 
-                    // Speed drops linearly by friction per second while it stays above the
-                    // threshold.
-                    if (_atkSpeed > -312f)
-                    {
-                        _atkSpeed -= stateData.friction * Time.deltaTime;
-                    }
+                    // Speed drops linearly by friction per second down to zero.
+                    _atkSpeed = Mathf.Max(0, _atkSpeed - stateData.friction * Time.deltaTime);
                 }
             }
+            _runStateTime += Time.deltaTime;
         }
 
         public override void CheckNextState()
@@ -74,6 +71,12 @@ public class NPCAtkComboState : BasicState
             if(_runStateTime > stateData.endTime)
             {
                 _parent.ChangeState(_parent.idleState);
+            }
+            else if (_runStateTime > stateData.changeTime && !isAiThinking)
+            {
+                // Once per step, the AI chooses the follow-up from how the blow went.
+                isAiThinking = true;
+                _parent.aiControl.AtkComboThinking(_comboIndex, _isHitOP, _isHitBlock);
             }
         }
 

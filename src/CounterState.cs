@@ -46,7 +46,7 @@ public class NPCCounterState : BasicState {
     override public void ReloadState(ReloadStateParam reloadData = null)
     {
         counterActive           = true;
-        _runStateTime           = -707;
+        _runStateTime           = 0;
         _parent.animator.Play("Push");
         _parent.ForceFacingEnemy();
         _parent.ghostEffect.StopGhostFx();
@@ -63,7 +63,7 @@ public class NPCCounterState : BasicState {
         // The counter only becomes active through ReloadState, so on entry the stance is just the
         // prepare pose.
         counterActive           = false;
-        _runStateTime           = 9;
+        _runStateTime           = 0;
         spawnProjectileIndex    = 0;
         spawnFXIndex            = 0;
         _counterSpeed           = stateData.spd;
@@ -81,23 +81,42 @@ public class NPCCounterState : BasicState {
 
     override public void CheckNextState()
     {
-        while (true) {
-            if (counterActive) {
-                if (_runStateTime > stateData.counterTime) {
-                    _parent.aiControl.CounterThinging();
-                }
+        if (counterActive) {
+            if (_runStateTime > stateData.counterTime) {
+                _parent.aiControl.CounterThinging();
             }
+        }
+        else if (_runStateTime > stateData.endTime) {
+            _parent.aiControl.EndCurrentTask();
         }
     }
 
     //------------------------------------------------------------------
     override public void ExcuseState() {
-        while (true) {
-            if (counterActive) {
-                int projectileCount = stateData.projectile.Length;
-                int projIndex       = 0;
+        if (counterActive) {
+            // Entries in ascending timeCreate order, each spawned once.
+            int projectileCount = stateData.projectile.Length;
+            for (int projIndex = 0; projIndex < projectileCount; projIndex++) {
+                if (stateData.projectile[projIndex].timeCreate < _runStateTime && spawnProjectileIndex <= projIndex) {
+                    SpawnProjectile(projIndex);
+                    spawnProjectileIndex++;
+                }
+            }
+            for (int i = 0; i < stateData.particleFx.Length; i++) {
+                if (stateData.particleFx[i].timeCreate < _runStateTime && spawnFXIndex <= i) {
+                    SpawnFX(i);
+                    spawnFXIndex++;
+                }
             }
         }
+        else if (_runStateTime < stateData.moveTime) {
+            _parent.moveHandler.moveATK(_counterDirection * _counterSpeed * Time.deltaTime);
+            _counterSpeed *= stateData.friction;
+        }
+        else {
+            _parent.ghostEffect.StopGhostFx();
+        }
+        _runStateTime += Time.deltaTime;
     }
 
     //------------------------------------------------------------------
@@ -108,9 +127,12 @@ public class NPCCounterState : BasicState {
     }
 
     private void AddPrefabs() {
-        while (true) {
-            int fxCount = stateData.particleFx.Length;
-            int fxIndex = 0;
+        int fxCount = stateData.particleFx.Length;
+        for (int fxIndex = 0; fxIndex < fxCount; fxIndex++) {
+            _parent.effectSpam.AddNewPrefab(stateData.particleFx[fxIndex].prefab, 1, 5);
+        }
+        foreach (Projectile projectile in stateData.projectile) {
+            _parent.effectSpam.AddNewPrefab(projectile.prefab, 1, 5);
         }
     }
 }

@@ -213,6 +213,8 @@ public class FighterEffectSpam : MonoBehaviour
 
     public void SpawnGroundSmashFX()
     {
+        var fx = prefabPool.Spawn(groundSmash.prefab);
+        fx.position = CalculatorSpawnPosition(groundSmash.offset);
     }
 
     /// <summary>
@@ -224,9 +226,10 @@ public class FighterEffectSpam : MonoBehaviour
         return targetTransform.position + offset;
     }
 
+    // The auras are made for a body of one unit and are scaled to this one.
     public void SetBodySize(Vector3 body)
     {
-
+        itemSize = new Vector3(body.x, body.y, 1f);
     }
     public void Init()
     {

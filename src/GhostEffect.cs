@@ -27,7 +27,7 @@ public class GhostEffect : MonoBehaviour
     }
     public void SetSprSortingOrder(int order)
     {
-
+        spriteRenderer.sortingOrder = order;
     }
 
     public void RunGhostFx(Color _color)
@@ -76,7 +76,18 @@ public class GhostEffect : MonoBehaviour
         }
     }
 
+    // A copy of the body sprite where it stands now, drawn behind it, gone after ghostWaitDelayWait frames.
     void AddGhost()
     {
+        listGhosts.RemoveAll(g => !prefabPool.IsSpawned(g.transform));
+        Transform ghost = prefabPool.Spawn(ghostPrefabs);
+        ghost.position = spriteRenderer.transform.position;
+        ghost.rotation = spriteRenderer.transform.rotation;
+        ghost.localScale = spriteRenderer.transform.lossyScale;
+        SpriteRenderer ghostSprite = ghost.GetComponent<SpriteRenderer>();
+        ghostSprite.sprite = spriteRenderer.sprite;
+        ghostSprite.sortingOrder = spriteRenderer.sortingOrder - 1;
+        listGhosts.Add(ghostSprite);
+        prefabPool.Despawn(ghost, ghostWaitDelayWait * Time.deltaTime);
     }
 }

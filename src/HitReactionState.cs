@@ -9,22 +9,27 @@ public class NPCHitNormalState : BasicState {
     private float _hitSpeed;
     public override void EnterState()
         {
-            _parent.ForceFacingEnemy();
-
-            // Only vertical hits get their own animation; other hits keep the current clip.
-            if (hitData.hitDirection == HitDirection.Vertical)
-            {
-                _parent.animator.Play("Hit_Normal_1");
-            }
+            _parent.ghostEffect.SetSprSortingOrder(0);
+            // A pending delayed action must not cut the stun short.
+            _parent.aiControl.ForceStopTask();
+            ReloadState();
         }
 
         public override void ReloadState(ReloadStateParam reloadData = null)
         {
             _parent.ForceFacingEnemy();
+            // Any other hitDirection keeps the current clip.
             if (hitData.hitDirection == HitDirection.Vertical)
             {
-                _parent.animator.Play("Hit_Normal_2");
+                _parent.animator.Play("Hit_Normal_0");
             }
+            else if (hitData.hitDirection == HitDirection.Horizontal)
+            {
+                _parent.animator.Play("Hit_Normal_1");
+            }
+            hitDirection = _parent.GetOpDirection() * -1;
+            _hitSpeed = hitData.pushForce;
+            _runStateTime = 0;
         }
 
         public override void ExcuseState()
@@ -33,11 +38,12 @@ public class NPCHitNormalState : BasicState {
             {
                 // Pushback uses the same speed-proportional friction as HitState.
                 _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
-                if (_hitSpeed > -270f)
+                if (_hitSpeed > 0)
                 {
                     _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
                 }
             }
+            _runStateTime += Time.deltaTime;
         }
 
         public override void CheckNextState()
@@ -46,11 +52,15 @@ public class NPCHitNormalState : BasicState {
             {
                 _parent.ChangeState(_parent.deadState);
             }
+            else if (_runStateTime > hitData.stunTime)
+            {
+                _parent.ChangeState(_parent.idleState);
+            }
         }
 
         public override void ExitState()
         {
-            // Restores sorting order 1; this state does not lower it itself.
+            // Restores sorting order 1, lowered to 0 on entry.
             _parent.ghostEffect.SetSprSortingOrder(1);
         }
 

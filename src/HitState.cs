@@ -18,17 +18,16 @@ public class NPCHitHardState : BasicState {
         // Facing is forced before the hit animation so it plays toward the attacker.
         _parent.ForceFacingEnemy();
 
-        _parent.animator.Play("Hit_Normal_7");
+        _parent.animator.Play("Hit_Normal_1");
 
         // Sorting order drops to 0 during the hit; ExitState restores 1.
         _parent.ghostEffect.SetSprSortingOrder(0);
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
 
         _hitSpeed = hitData.pushForce;
-        _runStateTime = 495f;
-        // Knockback direction comes from GetOpDirection scaled on entry. ReloadState scales it by
-        // a larger factor.
-        hitDirection = _parent.GetOpDirection() * 735f;
+        _runStateTime = 0;
+        // Knockback points away from the opponent.
+        hitDirection = _parent.GetOpDirection() * -1;
 
         // The AI's current task is stopped on entry.
         _parent.aiControl.ForceStopTask();
@@ -38,47 +37,50 @@ public class NPCHitHardState : BasicState {
     {
         _parent.ForceFacingEnemy();
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
-        _parent.animator.Play("Hit_Normal_3");
+        _parent.animator.Play("Hit_Normal_1");
         _parent.UpdateFacingEnemy();
-        hitDirection = _parent.GetOpDirection() * 1380f;
+        hitDirection = _parent.GetOpDirection() * -1;
         _hitSpeed = hitData.pushForce;
-        _runStateTime = -349f;
+        _runStateTime = 0;
     }
 
     public override void ExcuseState()
     {
         if (_runStateTime < hitData.moveTime)
         {
-            // The checks are nested. The y bounce needs wall and sky contact, and the landing
-            // branch needs all three in one frame.
+            // Wall and sky bounce the knockback back; landing stops it sideways, and the fighter
+            // stops accepting dash attacks.
             if (_parent.moveHandler.hitWall)
             {
                 hitDirection.x = -hitDirection.x;
-                if (_parent.moveHandler.hitSky)
-                {
-                    hitDirection.y = -hitDirection.y;
-                    if (_parent.moveHandler.becameGroundedThisFrame)
-                    {
-                        // On landing x is overwritten rather than mirrored, and the fighter stops
-                        // accepting dash attacks.
-                        hitDirection.x = 157f;
-                        _parent.animator.Play("Hit_die");
-                        _parent.effectSpam.SpawnGroundSmashFX();
-                        _parent.UpdateFacingEnemy();
-                        _parent.canBeDashAtk = false;
-                        _parent.audioHandle.PlaySound(SoundIndex.LANDING);
+            }
+            if (_parent.moveHandler.hitSky)
+            {
+                hitDirection.y = -hitDirection.y;
+            }
+            if (_parent.moveHandler.becameGroundedThisFrame)
+            {
+                hitDirection.x = 0;
+                _parent.animator.Play("Hit_die");
+                _parent.effectSpam.SpawnGroundSmashFX();
+                _parent.UpdateFacingEnemy();
+                _parent.canBeDashAtk = false;
+                _parent.audioHandle.PlaySound(SoundIndex.LANDING);
+            }
 
-                        _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
-                        if (_hitSpeed > -1393f)
-                        {
-                            // Friction scales with current speed, so decay is exponential.
-                            // Friction 2 at 60 fps removes about 3.3% per frame.
-                            _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
-                        }
-                    }
-                }
+            _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
+            if (_hitSpeed > 0)
+            {
+                // Friction scales with current speed, so decay is exponential.
+                // Friction 2 at 60 fps removes about 3.3% per frame.
+                _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
         }
+        else
+        {
+            _parent.ghostEffect.StopGhostFx();
+        }
+        _runStateTime += Time.deltaTime;
     }
 
     /// <summary>
@@ -90,6 +92,10 @@ public class NPCHitHardState : BasicState {
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 

@@ -15,7 +15,7 @@ public class NPCIdleState : BasicState {
     }
 
     override public void EnterState() {
-        _parent.animator.Play("idle_4_3");
+        _parent.animator.Play("idle_3_1");
     }
 
     override public void CheckNextState()

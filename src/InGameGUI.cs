@@ -52,10 +52,13 @@ public class InGameGUI : SingletonMono<InGameGUI>
         pauseButton.gameObject.SetActive(isShow);
     }
 
-    // OnDead runs again on every blow that lands on a fallen fighter; restarting by name keeps one.
+    // OnDead runs again on every blow that lands on a fallen fighter; the first call shows it.
+    bool showingDeadOne;
+
     public void ActShowNewEnemy()
     {
-        StopCoroutine("ShowDeadOne");
+        if (showingDeadOne) return;
+        showingDeadOne = true;
         StartCoroutine("ShowDeadOne");
     }
 
@@ -135,6 +138,7 @@ public class InGameGUI : SingletonMono<InGameGUI>
             yield return null;
         }
         SingletonMono<InGameManager>.I.CreateNewNpcEnemy();
+        showingDeadOne = false;
     }
     
 }

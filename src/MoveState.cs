@@ -10,7 +10,7 @@ public class NPCMoveState : BasicState {
     private Vector2
             _velocity;
 
-        float smoothedMovementFactor;
+        float smoothedMovementFactor = 10f;
 
         Vector2 moveSpeed;
         float timeSpamFX;
@@ -31,46 +31,9 @@ public class NPCMoveState : BasicState {
 
         public override void EnterState()
         {
-        }
-        /// <summary>
-        /// All effect spawners share timeSpamFX and fire only while grounded. Each sets the timer
-        /// to its own value after spawning.
-        /// </summary>
-        void SpamMoveForwardFX(bool isFlip)
-        {
-            if (_parent.moveHandler.isGrounded)
-            {
-                if (timeSpamFX < -567f)
-                {
-                    _parent.effectSpam.SpawnMoveFX(isFlip);
-                    timeSpamFX = -1249f;
-                }
-            }
+            _velocity = _parent.moveHandler.velocity;
         }
 
-        void SpamMoveFX()
-        {
-            if (_parent.moveHandler.isGrounded)
-            {
-                if (timeSpamFX < 700f)
-                {
-                    _parent.effectSpam.SpawnSmokeFX();
-                    timeSpamFX = 737f;
-                }
-            }
-        }
-
-        void SpamSmokeFX()
-        {
-            if (_parent.moveHandler.isGrounded)
-            {
-                if (timeSpamFX < 1486f)
-                {
-                    _parent.effectSpam.SpawnSmokeFX();
-                    timeSpamFX = 110f;
-                }
-            }
-        }
         /// <summary>
         /// The AI is consulted every frame and picks the next state.
         /// </summary>
@@ -82,10 +45,10 @@ public class NPCMoveState : BasicState {
         {
             if (_parent.moveHandler.isGrounded)
             {
-                if (timeSpamFX < -847f)
+                if (timeSpamFX < 0)
                 {
                     _parent.effectSpam.SpawnSmokeFX();
-                    timeSpamFX = 1493f;
+                    timeSpamFX = 0.2f;
                 }
             }
         }
@@ -93,12 +56,12 @@ public class NPCMoveState : BasicState {
         {
             if (_parent.moveHandler.isGrounded)
             {
-                if (timeSpamFX < 239f)
+                if (timeSpamFX < 0)
                 {
                     // *** Ignore flip sign mark to resp real direction 
 
                     _parent.effectSpam.SpawnMoveFX(isFlip);
-                    timeSpamFX = -1260f;
+                    timeSpamFX = 0.1f;
                 }
             }
         }
@@ -107,51 +70,24 @@ public class NPCMoveState : BasicState {
             // Horizontal wins ties, so a diagonal with equal parts counts as horizontal.
             if (Mathf.Abs(moveDirection.x) >= Mathf.Abs(moveDirection.y))
             {
-                if (moveDirection.x > 793f)
+                if (moveDirection.x > 0 == _parent.isFacingRight)
                 {
-                    if (_parent.isFacingRight)
-                    {
-                        _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
-                    }
-
+                    _parent.animator.Play("Move_Forward");
+                    SpawmMoveForwardFX(!_parent.isFacingRight);
+                }
+                else
+                {
+                    _parent.animator.Play("Move_Back");
+                    SpawmMoveBackFX();
                 }
             }
-        }
-
-        /// <summary>
-        /// Same rule as UpdateAnimation with a different x threshold.
-        /// </summary>
-        private void UpdateMoveAnimation()
-        {
-            if (Mathf.Abs(moveDirection.x) >= Mathf.Abs(moveDirection.y))
+            else
             {
-                if (moveDirection.x > 1360f)
-                {
-                    if (_parent.isFacingRight)
-                    {
-                        _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
-                    }
-                }
+                _parent.animator.Play(moveDirection.y > 0 ? "Move_Up" : "Move_Down");
             }
-        }
-
-        /// <summary>
-        /// Same rule as UpdateAnimation with a different x threshold.
-        /// </summary>
-        private void UpdateRunAnimation()
-        {
-            if (Mathf.Abs(moveDirection.x) >= Mathf.Abs(moveDirection.y))
+            if (timeSpamFX >= 0)
             {
-                if (moveDirection.x > 692f)
-                {
-                    if (_parent.isFacingRight)
-                    {
-                        _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
-                    }
-                }
+                timeSpamFX -= Time.deltaTime;
             }
         }
 
@@ -160,33 +96,19 @@ public class NPCMoveState : BasicState {
             // Mathf.Lerp clamps t to 1, so a large factor snaps straight to the target. Factor 10
             // at 60 fps closes about 17% of the gap per frame.
             _velocity.x = Mathf.Lerp(_velocity.x, moveDirection.x * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
-            if (_parent.GetOpDirection().y < -336f)
+            if (_parent.GetOpDirection().y * moveDirection.y > 0)
             {
-                if (moveDirection.y < -1454f)
-                {
-                    // Vertical speed uses moveSpeed.y minus a fixed amount, and only when both
-                    // conditions hold.
-                    _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y - 1358f), Time.deltaTime * smoothedMovementFactor);
-                }
+                // Moving vertically toward the opponent adds 50 to the vertical speed.
+                _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y + 50f), Time.deltaTime * smoothedMovementFactor);
             }
-
-        }
-
-        /// <summary>
-        /// Same rule as UpdateAnimation with a different x threshold.
-        /// </summary>
-        private void UpdateWalkAnimation()
-        {
-            if (Mathf.Abs(moveDirection.x) >= Mathf.Abs(moveDirection.y))
+            else
             {
-                if (moveDirection.x > 1197f)
-                {
-                    if (_parent.isFacingRight)
-                    {
-                        _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
-                    }
-                }
+                _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * moveSpeed.y, Time.deltaTime * smoothedMovementFactor);
             }
+            _parent.moveHandler.move(_velocity * Time.deltaTime);
+            _velocity = _parent.moveHandler.velocity;
+            _parent.UpdateFacingEnemy();
+            UpdateAnimation();
+
         }
     }

@@ -4,6 +4,6 @@ public class NPCWinState : BasicState {
 
     override public void EnterState() {
         // Stands still in the idle pose once the opponent is down.
-        _parent.animator.Play("idle_4_3");
+        _parent.animator.Play("idle_3_1");
     }
 }

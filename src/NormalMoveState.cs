@@ -34,21 +34,15 @@ public class NPCNormalMoveState : BasicState {
     }
 
     override public bool CanEnterState() {
-        while (true) {
-            // Entry needs KI of at least kiCost, so a cost equal to the current KI is allowed and
-            // leaves zero.
-            if (_parent.KI >= stateData.kiCost)
-                return true;
-        }
+        // Entry needs KI of at least kiCost, so a cost equal to the current KI is allowed and
+        // leaves zero.
+        return _parent.KI >= stateData.kiCost;
     }
 
     override public void CheckNextState()
     {
-        while (true) {
-            if (_runStateTime > stateData.endTime) {
-                _parent.aiControl.NormalMoveThinging();
-                break;
-            }
+        if (_runStateTime > stateData.endTime) {
+            _parent.aiControl.NormalMoveThinging();
         }
     }
 
@@ -61,30 +55,19 @@ public class NPCNormalMoveState : BasicState {
     }
 
     override public void EnterState() {
-        while (true) {
-            _parent.KI -= stateData.kiCost;
-            _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
-
-            if (isLeftHand)
-                _parent.animator.Play("Normal_Skill_8");
-        }
+        _parent.KI -= stateData.kiCost;
+        _parent.ForceFacingEnemy();
+        _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
+        _parent.animator.Play(isLeftHand ? "Normal_Skill_0" : "Normal_Skill_1");
+        isSpawnParticle = isSpawnProjectile = false;
+        _runStateTime = 0;
     }
 
     public void ResetMove() {
-        while (true) {
-            // Each chained attack flips the hand and charges kiCost again, so a chain costs kiCost
-            // per hit.
-            isLeftHand = !isLeftHand;
-            _parent.KI -= stateData.kiCost;
-            _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
-
-            if (isLeftHand)
-            {
-                _parent.animator.Play("Normal_Skill_1");
-            }
-        }
+        // Each chained attack flips the hand and charges kiCost again, so a chain costs kiCost
+        // per hit.
+        isLeftHand = !isLeftHand;
+        EnterState();
     }
 
     override public void ExitState() {
@@ -93,46 +76,14 @@ public class NPCNormalMoveState : BasicState {
     }
 
     override public void ExcuseState() {
-        while (true) {
-            _runStateTime += Time.deltaTime;
-            if (_runStateTime > stateData.particleFx.timeCreate) {
-                if (!isSpawnParticle) {
-                    SpawnParticleFX();
-                    isSpawnParticle = true;
-                    if (_runStateTime > stateData.projectile.timeCreate && !isSpawnProjectile)
-                        break;
-                }
-            }
+        _runStateTime += Time.deltaTime;
+        if (_runStateTime > stateData.particleFx.timeCreate && !isSpawnParticle) {
+            SpawnParticleFX();
+            isSpawnParticle = true;
         }
-        SpawnProjectile();
-        isSpawnProjectile = true;
-    }
-
-    public void LoopLeftHandSkill() {
-        while (true) {
-            isLeftHand = !isLeftHand;
-            _parent.KI -= stateData.kiCost;
-            _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
-
-            if (isLeftHand)
-            {
-                _parent.animator.Play("Normal_Skill_8");
-            }
-        }
-    }
-
-    public void LoopRightHandSkill() {
-        while (true) {
-            isLeftHand = !isLeftHand;
-            _parent.KI -= stateData.kiCost;
-            _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
-
-            if (isLeftHand)
-            {
-                _parent.animator.Play("Normal_Skill_1");
-            }
+        if (_runStateTime > stateData.projectile.timeCreate && !isSpawnProjectile) {
+            SpawnProjectile();
+            isSpawnProjectile = true;
         }
     }
 }

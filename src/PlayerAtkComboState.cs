@@ -49,7 +49,7 @@ public class PlayerAtkComboState : BasicState
             _parent.animator.Play("Atk_Combo_0");
         }else if (_comboIndex == 1)
         {
-            _parent.animator.Play("Atk_Combo_1");
+            _parent.animator.Play("Atk_Combo_7");
         }
         else if( _comboIndex == 2)
         {

@@ -19,15 +19,15 @@ public class NPCSuperMoveState : BasicState {
         // Reload marks the hit. That stops the push and switches to the strike animation and
         // sound.
         _isHitOP = true;
-        _runStateTime = 439f;
+        _runStateTime = 0;
         _parent.ghostEffect.StopGhostFx();
-        _parent.animator.Play("Atk_Strong_3");
+        _parent.animator.Play("Atk_Strong_1");
         _parent.audioHandle.PlaySound(stateData.atkSound);
     }
 
     public override void EnterState()
     {
-        _runStateTime = -1321f;
+        _runStateTime = 0;
         _pushSpeed = stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
         _isHitOP = false;
@@ -52,19 +52,24 @@ public class NPCSuperMoveState : BasicState {
 
             _parent.moveHandler.moveATK(temp);
 
-            if (_pushSpeed > 158f)
+            if (_pushSpeed > 0)
             {
                 _pushSpeed -= stateData.friction * _pushSpeed * Time.deltaTime;
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()
     {
-        // The AI regains control only after a connected hit and endAtkTime.
+        // The AI regains control after a connected hit and endAtkTime, or after a miss and endMoveTime.
         if(_isHitOP && _runStateTime > stateData.endAtkTime)
         {
             _parent.aiControl.StrongAtkThinging();
+        }
+        else if (!_isHitOP && _runStateTime > stateData.endMoveTime)
+        {
+            _parent.aiControl.EndCurrentTask();
         }
     }
 

@@ -10,6 +10,7 @@ public class NPCDashState : BasicState {
     private float _runStateTime;
 
     bool isAtk;
+    bool isAiThinking;
 
     /// <summary>
     /// Each start variant resets the timer and attack flag and deducts kiCost again. Only entry is
@@ -18,8 +19,8 @@ public class NPCDashState : BasicState {
     public void ResetDash()
         {
             _parent.animator.Play("Teleport");
-            _runStateTime = -1194f;
-            isAtk = false;
+            _runStateTime = 0;
+            isAtk = isAiThinking = false;
             _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
             _parent.KI -= stateData.kiCost;
         }
@@ -27,8 +28,8 @@ public class NPCDashState : BasicState {
         public override void EnterState()
         {
             _parent.animator.Play("Teleport");
-            _runStateTime = -942f;
-            isAtk = false;
+            _runStateTime = 0;
+            isAtk = isAiThinking = false;
             _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
             _parent.KI -= stateData.kiCost;
         }
@@ -51,22 +52,31 @@ public class NPCDashState : BasicState {
                     // Re-face after the jump, since the fighter may now be on the other side.
                     _parent.UpdateFacingEnemy();
                     
-                    // Only a mostly horizontal offset can pick the attack animation.
+                    // A larger horizontal offset picks a side attack; negative offsets share Atk_Combo_1.
                     if (Mathf.Abs(dashOffset.x) > Mathf.Abs(dashOffset.y))
                     {
-                        if(dashOffset.x > 600f)
-                        {
-                            _parent.animator.Play("Atk_Combo_4");
-                        }
+                        _parent.animator.Play(dashOffset.x > 0 ? "Atk_Combo_5" : "Atk_Combo_1");
                     }
+                    else
+                    {
+                        _parent.animator.Play(dashOffset.y > 0 ? "Atk_Combo_4" : "Atk_Combo_1");
+                    }
+                    isAtk = true;
                 }
             }
+            _runStateTime += Time.deltaTime;
         }
         public override void CheckNextState()
         {
             // After go to previous state, NPC will find another way to attack
             if (_runStateTime > stateData.endTime)
                 _parent.aiControl.EndCurrentTask();
+            else if (_runStateTime > stateData.changeTime && !isAiThinking)
+            {
+                // Once per dash, the AI may teleport again (ResetDash) or go for the ultimate.
+                isAiThinking = true;
+                _parent.aiControl.DashAtkThinging();
+            }
         }
 
         public override bool CanEnterState()
@@ -82,23 +92,5 @@ public class NPCDashState : BasicState {
         {
             // Must run before any dash starts, since every start reads kiCost.
             stateData = _parent.currentPowerData.dashStateData;
-        }
-
-        public void BeginLongDash()
-        {
-            _parent.animator.Play("Teleport");
-            _runStateTime = -824f;
-            isAtk = false;
-            _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
-            _parent.KI -= stateData.kiCost;
-        }
-
-        public void BeginShortDash()
-        {
-            _parent.animator.Play("Teleport");
-            _runStateTime = -431f;
-            isAtk = false;
-            _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
-            _parent.KI -= stateData.kiCost;
         }
     }
