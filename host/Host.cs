@@ -81,6 +81,7 @@ public static class Host
         sb.AppendLine("== scene " + SceneManager.GetActiveScene().name + " | view " + (view ? view.GetType().Name + " (" + view.viewID + ")" : "-"));
         foreach (var dialog in Dialogs()) Texts(sb, "dialog " + dialog.dialogID, dialog.transform);
         if (view) Texts(sb, "view", view.transform);
+        if (SingletonMono<InGameGUI>.I) Texts(sb, "battle", SingletonMono<InGameGUI>.I.transform);
         return sb.ToString();
     }
 
