@@ -140,8 +140,7 @@ namespace UnityEngine
         /// <summary>A fresh, empty world: objects, time, scenes, prefs cache, input, plug-in state.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
+            foreach (var go in objects) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); colliders.Clear(); coroutines.Clear();
             invokes.Clear(); destroys.Clear();
             building = 0;
