@@ -24,6 +24,11 @@ public static class Game
         Reset<SaveGameManager>();
         Scenes.Boot();
         Host.Wait(2f);
+        // Firebase's dependency check ends on a background thread, as on a device: wait for it.
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        var analytics = (System.Collections.IEnumerable)typeof(TrackingManager).GetField("aAnalytic", flags).GetValue(SingletonMono<TrackingManager>.I);
+        var firebase = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<AFramework.Analytics.FirebaseAnalytics>(analytics));
+        System.Threading.SpinWait.SpinUntil(() => firebase.GetType().GetField("app", flags).GetValue(firebase) != null, 5000);
     }
 
     static void Reset<T>() where T : class, new() =>
