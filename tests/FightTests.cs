@@ -6,11 +6,11 @@ using Xunit;
 /// <summary>Job 16: the fight, from the menu to the KO, and the rules it rests on.</summary>
 public class FightTests
 {
-    static InGameManager Match => SingletonMono<InGameManager>.I;
+    internal static InGameManager Match => SingletonMono<InGameManager>.I;
     static InGameGUI Gui => SingletonMono<InGameGUI>.I;
 
     /// <summary>Menu to fight as the user goes (mode, difficulty, fighters, boosters), until the fighters stand ready.</summary>
-    static void StartFight(int mode = 0, int hardSteps = 0, bool boostPower = false)
+    internal static void StartFight(int mode = 0, int hardSteps = 0, bool boostPower = false)
     {
         Game.Start();
         UnityEngine.Random.InitState(7);
@@ -41,7 +41,7 @@ public class FightTests
     }
 
     /// <summary>Holds the keys while frames run (until done, if given); returns the fighters' states and the banners seen.</summary>
-    static HashSet<string> Run(float seconds, Func<bool> done = null, params KeyCode[] keys)
+    internal static HashSet<string> Run(float seconds, Func<bool> done = null, params KeyCode[] keys)
     {
         var seen = new HashSet<string>();
         foreach (var key in keys) Input.SetKey(key, true);
@@ -57,7 +57,7 @@ public class FightTests
         return seen;
     }
 
-    static bool RewardShown() => Host.CurrentView() is RewardView;
+    internal static bool RewardShown() => Host.CurrentView() is RewardView;
 
     [Fact]
     public void WithNoKeyHeldTheAiComesAttacksAndWinsByKo()

@@ -107,4 +107,96 @@ public class MatchTests
         Assert.False(Manager.BoostKi);
         Assert.Equal(2, Game.Save.boostKi);
     }
+
+    static void Lose() => FightTests.Run(60, FightTests.RewardShown);
+
+    static void Win() => FightTests.Run(60, FightTests.RewardShown, UnityEngine.KeyCode.J);
+
+    [Fact]
+    public void PauseStopsTimeShowsHelpAndResumesOrExitsToTheModeChoice()
+    {
+        FightTests.StartFight();
+        Host.Click("InGameGUI/pauseButton");
+        Host.Wait(0.5f);
+        Assert.Equal(ViewIndex.PauseView, Host.CurrentView().viewID);
+        var at = FightTests.Match.npc.transform.position;
+        Host.Wait(1f);
+        Assert.Equal(0f, UnityEngine.Time.timeScale);
+        Assert.Equal(at, FightTests.Match.npc.transform.position);
+        Game.Tap("OnHelp");
+        Assert.Equal(ViewIndex.HelpView, Host.CurrentView().viewID);
+        Game.Tap("OnClose");
+        Game.Tap("OnResume");
+        Assert.Equal(ViewIndex.EmptyView, Host.CurrentView().viewID);
+        Assert.Equal(1f, UnityEngine.Time.timeScale);
+
+        Host.Click("InGameGUI/pauseButton");
+        Host.Wait(0.5f);
+        Game.Tap("OnExit", null, 2f);
+        Assert.Equal(SceneIndex.MainScene, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
+    }
+
+    [Fact]
+    public void AWinAsksForARatingAndPaysTheRewardDoubledByVideo()
+    {
+        FightTests.StartFight();
+        Game.Save.buffgold = true;
+        Win();
+        Assert.Equal(DialogIndex.RatingDialog, Host.Dialogs()[0].dialogID);
+        Game.Tap("OnYes");
+        Assert.Equal(3, Game.Data.diamond);
+        Assert.Equal(12, Game.Save.ratingCounter);
+        int reward = (100 + (Manager.isPrefectWin ? 5 : 0)) * 2;
+        Assert.Contains("LBL_REWARD: x200", Game.Screen);
+        Assert.Equal(1, Game.Data.GetDailyMission((int)DailyMissionType.VERSUS).number);
+        Game.Tap("OnClaim");
+        Host.Click("optionButton");
+        Host.Wait(2f);
+        Assert.Equal(reward * 2, Game.Data.zeni);
+        Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
+    }
+
+    [Fact]
+    public void ALossOffersOneReviveByDiamondsOrVideoThenReplayKeepsTheVersusOpponent()
+    {
+        FightTests.StartFight();
+        Lose();
+        Assert.Contains("LBL_TITLE: 失败", Game.Screen);
+        Game.Tap("OnRebornDiamond");
+        Assert.Contains("Don't have enought diamond!!", Game.Screen);
+        Game.Tap("OnBack");
+        Game.Save.diamond = 5;
+        Game.Tap("OnRebornDiamond");
+        Assert.Equal(0, Game.Data.diamond);
+        Assert.False(FightTests.Match.player.isDead);
+        Assert.Equal(ViewIndex.EmptyView, Host.CurrentView().viewID);
+
+        Lose();
+        var result = (RewardView)Host.CurrentView();
+        Assert.False(result.BTN_REBORN.activeSelf);
+        Assert.False(result.BTN_REBORN_DIAMOND.activeSelf);
+        int npc = Manager.npc;
+        Game.Save.ratingCounter = 1;
+        Game.Tap("OnReplay", null, 8f);
+        Assert.Equal(SceneIndex.Battle, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(npc, Manager.npc);
+        Win();
+        Assert.Empty(Host.Dialogs());
+        Assert.Equal(2, Game.Save.ratingCounter);
+    }
+
+    [Fact]
+    public void AVideoReviveGetsThePlayerUpAndMainMenuLeavesTheResult()
+    {
+        FightTests.StartFight();
+        Lose();
+        Game.Tap("OnReborn");
+        Assert.False(FightTests.Match.player.isDead);
+        Assert.Equal(1, Game.Data.GetDailyMission((int)DailyMissionType.VIEW_ADS).number);
+        Lose();
+        Game.Tap("OnMainMenu", null, 2f);
+        Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
+        Assert.Equal(0, Game.Data.zeni);
+    }
 }
