@@ -138,7 +138,7 @@ public class Kameha : BaseSkill
         CheckCollision();
     }
 
-    private void SetSpawnPool(SpawnPool _spawnPool)
+    private void OnSpawned(SpawnPool _spawnPool)
     {
         spawnPool = _spawnPool;
     }

@@ -21,13 +21,13 @@ public class KiBlast : BaseSkill
     /// <summary>
     /// Clears the hit flag and schedules the despawn at lifeTime.
     /// </summary>
-    private void SetSpawnPool(SpawnPool _spawnPool)
+    private void OnSpawned(SpawnPool _spawnPool)
     {
         hasSendHitFx = false;
         _spawnPool.Despawn(transform, lifeTime);
     }
 
-    private void ReturnSpawnPool(SpawnPool _spawnPool)
+    private void OnDespawned(SpawnPool _spawnPool)
     {
         // The effect plays only when the blast hit something, not when it expired.
         if (hasSendHitFx)
