@@ -30,10 +30,7 @@ namespace UnityEngine
         public static ILogger logger => logger_;
 
         public static void Log(object message) => logger_.Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => logger_.Write(LogType.Warning, message);
         public static void LogError(object message) => logger_.Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => logger_.Write(LogType.Exception, exception);
     }
 }

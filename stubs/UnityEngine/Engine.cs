@@ -62,7 +62,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(co => co.owner == this && co.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(co => co.owner == this && co.routine == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(co => co == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(co => co.owner == this);
         public void Invoke(string methodName, float time) => Engine.invokes.Add(Tuple.Create(this, methodName, Time.time + time));
     }
 

@@ -10,8 +10,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Space, Return, Escape,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
+        Escape,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
@@ -35,7 +34,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => held.TryGetValue(key, out var frame) && frame == Time.frameCount;
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -80,6 +79,5 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
