@@ -49,7 +49,7 @@ public static class Host
     public static void Click(string path)
     {
         var button = Find(path).GetComponent<Button>();
-        if (!button.interactable) throw new InvalidOperationException(path + " is not interactable");
+        if (!button.interactable || !button.gameObject.activeInHierarchy) throw new InvalidOperationException(path + " is not shown or not interactable");
         button.onClick.Invoke();
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's 2D physics queries: BoxCollider2D boxes on active objects, tested by
-// Raycast, BoxCast and BoxCastAll on the layers of a mask (world boxes: position + offset,
-// scaled, rotation ignored).
+// Raycast, BoxCast and BoxCastAll on the layers of a mask (world boxes: centred on the offset
+// carried through the transform, sized by the scale, not turned).
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         internal void WorldBox(out Vector2 min, out Vector2 max)
         {
             var s = transform.lossyScale;
-            Vector2 c = transform.position + new Vector3(offset.x * s.x, offset.y * s.y);
+            Vector2 c = transform.TransformPoint(offset);
             var half = new Vector2(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)) / 2;
             min = c - half;
             max = c + half;
