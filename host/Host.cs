@@ -68,14 +68,27 @@ public static class Host
     {
         foreach (var screen in Dialogs().Cast<Component>().Append(CurrentView()).Where(s => s))
         {
-            var t = Shop.Find(screen.transform, path);
+            var t = Path(screen.transform, path);
             if (t != null) return t;
         }
         var parts = path.Split('/', 2);
         foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
-            if (root.name == parts[0] && (parts.Length == 1 || root.transform.Find(parts[1]) != null))
-                return parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+        {
+            var t = root.name != parts[0] ? null : parts.Length == 1 ? root.transform : Path(root.transform, parts[1]);
+            if (t != null) return t;
+        }
         throw new ArgumentException("nothing at " + path);
+    }
+
+    /// <summary>A path of child names under root; a part may pick the n-th of same-named children: "shopItem(Clone)#2".</summary>
+    static Transform Path(Transform root, string path)
+    {
+        foreach (var part in path.Split('/'))
+        {
+            var bits = part.Split('#');
+            root = root?.Cast<Transform>().Where(c => c.name == bits[0]).ElementAtOrDefault(bits.Length > 1 ? int.Parse(bits[1]) : 0);
+        }
+        return root;
     }
 
     /// <summary>The scene, the current view, the open dialogs and every active Text on them.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,15 +48,4 @@ public static class Shop
     }
 
     static void Label(GameObject go, string text) => Prefabs.Make<Text>("label", go.transform).text = text;
-
-    /// <summary>A path under root whose parts may pick the n-th of same-named children: "shopItem(Clone)#2" (the shop's items are clones of one prefab).</summary>
-    public static Transform Find(Transform root, string path)
-    {
-        foreach (var part in path.Split('/'))
-        {
-            var bits = part.Split('#');
-            root = root?.Cast<Transform>().Where(c => c.name == bits[0]).ElementAtOrDefault(bits.Length > 1 ? int.Parse(bits[1]) : 0);
-        }
-        return root;
-    }
 }
