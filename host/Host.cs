@@ -29,27 +29,32 @@ public static class Host
         return list == null ? new List<BaseDialog>() : Enumerable.Reverse(list).Where(d => d && d.gameObject.activeInHierarchy).ToList();
     }
 
-    /// <summary>Calls a public method of the top dialog, else of the current view, or of a script in its children.</summary>
+    /// <summary>Calls a public method of the top dialog, else of the current view, or of a script in its children;
+    /// through the button wired to it where there is one, refused while that button is hidden or greyed out.</summary>
     public static void Tap(string method, string arg = null)
     {
         var dialogs = Dialogs();
         Component screen = dialogs.Count > 0 ? dialogs[0] : (Component)CurrentView();
-        foreach (var script in screen.GetComponentsInChildren<MonoBehaviour>())
-        {
-            var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            if (m == null) continue;
-            var args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType) };
-            m.Invoke(script, args);
-            return;
-        }
-        throw new ArgumentException("no method " + method + " on " + screen.name);
+        var wired = screen.GetComponentsInChildren<OnClick>(true).FirstOrDefault(w => w.method == method && w.arg == arg);
+        if (wired) Press(wired.GetComponent<Button>(), wired.name);
+        else if (!screen.GetComponentsInChildren<MonoBehaviour>().Any(script => Call(script, method, arg)))
+            throw new ArgumentException("no method " + method + " on " + screen.name);
+    }
+
+    /// <summary>Calls a public method by name with no argument or one, converted from text; false when the script has none.</summary>
+    public static bool Call(MonoBehaviour script, string method, string arg)
+    {
+        var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+        m?.Invoke(script, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType) });
+        return m != null;
     }
 
     /// <summary>Invokes the onClick of the button at a path under the top dialog or the current view.</summary>
-    public static void Click(string path)
+    public static void Click(string path) => Press(Find(path).GetComponent<Button>(), path);
+
+    static void Press(Button button, string name)
     {
-        var button = Find(path).GetComponent<Button>();
-        if (!button.interactable || !button.gameObject.activeInHierarchy) throw new InvalidOperationException(path + " is not shown or not interactable");
+        if (!button.interactable || !button.gameObject.activeInHierarchy) throw new InvalidOperationException(name + " is not shown or not interactable");
         button.onClick.Invoke();
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>The prefabs of the screens around a fight: mode, fighter choice, boosters, prepare, pause, result.</summary>
 public static class Match
@@ -14,13 +13,17 @@ public static class Match
         {
             var arcade = Prefabs.Make<ArcadeView>(name);
             Prefabs.Fill(arcade, "characterItems", Scenes.ConfigRows("ConfigFighter"));
+            for (int i = 0; i < arcade.characterItems.Length; i++) Prefabs.Wire(arcade.characterItems[i].BTN_CHOOSE.gameObject, null, "OnChooseFighter", i.ToString());
             yield return arcade;
         }
         yield return Prefabs.Make<PrepareFightView>("PrepareFightView");
         yield return Prefabs.Make<PauseView>("PauseView");
         yield return Prefabs.Make<HelpView>("HelpView");
         var reward = Prefabs.Make<RewardView>("RewardView");
-        reward.BTN_REBORN.AddComponent<Button>().image = reward.BTN_REBORN.AddComponent<Image>();
+        Prefabs.Wire(reward.BTN_CLAIM, reward, "OnClaim");
+        Prefabs.Wire(reward.BTN_MAIN_MENU, reward, "OnMainMenu");
+        Prefabs.Wire(reward.BTN_REBORN, reward, "OnReborn");
+        Prefabs.Wire(reward.BTN_REBORN_DIAMOND, reward, "OnRebornDiamond");
         yield return reward;
     }
 

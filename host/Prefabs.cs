@@ -50,6 +50,16 @@ public static class Prefabs
         return item;
     }
 
+    /// <summary>Wires a button to a handler of the screen, as the scene's inspector would (a Button is added where the code holds a GameObject).</summary>
+    public static void Wire(GameObject go, MonoBehaviour target, string method, string arg = null)
+    {
+        if (!go.GetComponent<UnityEngine.UI.Button>()) go.AddComponent<UnityEngine.UI.Button>().image = go.AddComponent<UnityEngine.UI.Image>();
+        var wire = go.AddComponent<OnClick>();
+        wire.target = target;
+        wire.method = method;
+        wire.arg = arg;
+    }
+
     /// <summary>An array field filled with count placeholders, named field0, field1, ...</summary>
     public static void Fill(Component target, string field, int count)
     {
@@ -57,5 +67,20 @@ public static class Prefabs
         var array = Array.CreateInstance(f.FieldType.GetElementType(), count);
         for (int i = 0; i < count; i++) array.SetValue(Placeholder(array.GetType().GetElementType(), field + i, target.transform), i);
         f.SetValue(target, array);
+    }
+}
+
+/// <summary>
+/// Host-side: the handler a button calls, by name with its argument, as Unity's onClick does.
+/// A null target: the code adds the listener itself (ArcadeView), the pair only names the button.
+/// </summary>
+public class OnClick : MonoBehaviour
+{
+    public MonoBehaviour target;
+    public string method, arg;
+
+    void Awake()
+    {
+        if (target) GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => Host.Call(target, method, arg));
     }
 }

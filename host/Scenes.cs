@@ -62,6 +62,12 @@ public static class Scenes
         yield return Prefabs.Make<EmptyView>("EmptyView");
         var menu = Prefabs.Make<MenuView>("MenuView");
         Prefabs.Fill(menu.OBJ_DAILY_TASK_PANEL, "dailyTaskList", ConfigRows("ConfigDailyMission"));
+        Prefabs.Wire(menu.NOEL_GIFT.gameObject, menu, "OnNoelGift");
+        Prefabs.Wire(menu.BTN_STARTER_PACK.gameObject, menu, "OnStarterPack");
+        var packs = new[] { menu.BTN_PACK_1, menu.BTN_PACK_2, menu.BTN_PACK_3, menu.BTN_PACK_4, menu.BTN_PACK_50, menu.BTN_PACK_ALL };
+        for (int i = 0; i < packs.Length; i++) Prefabs.Wire(packs[i].gameObject, menu, "OnFighterPack", i.ToString());
+        Prefabs.Wire(menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_X2.gameObject, menu.OBJ_DAILY_TASK_PANEL, "DoubleReward");
+        Prefabs.Wire(menu.OBJ_DAILY_TASK_PANEL.BTN_DAILY_TASK_REFRESH.gameObject, menu.OBJ_DAILY_TASK_PANEL, "RefreshTask");
         yield return menu;
         yield return Prefabs.Make<SettingView>("SettingView");
         yield return Prefabs.Make<CreditView>("CreditView");
@@ -74,7 +80,10 @@ public static class Scenes
         yield return Prefabs.Make<ExitGameDialog>("ExitGameDialog");
         yield return Prefabs.Make<DailyLoginDialog>("DailyLoginDialog");
         yield return Prefabs.Make<GiftCodeDialog>("GiftCodeDialog");
-        yield return Prefabs.Make<NoelGiftDialog>("NoelGiftDialog");
+        var noel = Prefabs.Make<NoelGiftDialog>("NoelGiftDialog");
+        Prefabs.Wire(noel.ClaimButton.gameObject, noel, "OnClaim");
+        Prefabs.Wire(noel.OKButton.gameObject, noel, "OnOK");
+        yield return noel;
     }
 
     /// <summary>The number of records of a config table, for the rows a panel shows one per record.</summary>

@@ -22,6 +22,7 @@ public static class Shop
         var iap = Prefabs.Make<IAPShopView>("IAPShopView");
         Prefabs.Fill(iap, "OBJ_FIRSTPURCHASE", 6);
         Label(iap.OBJ_STARTER_PACK, "STARTER PACK");
+        Prefabs.Wire(iap.OBJ_STARTER_PACK, iap, "OnBuyIAPPack", "6");
         yield return iap;
 
         var casino = Prefabs.Make<CasinoView>("CasinoView");
@@ -30,6 +31,9 @@ public static class Shop
         Prefabs.Fill(casino, "RewardTexts", 8);
         casino.FreeText.text = "FREE";
         casino.ZeniText.text = "x30";
+        Prefabs.Wire(casino.FreeButton.gameObject, casino, "FreeSpin");
+        Prefabs.Wire(casino.BuyButton.gameObject, casino, "BuySpin");
+        Prefabs.Wire(casino.AdsButton.gameObject, casino, "AdsSpin");
         yield return casino;
     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -195,6 +196,8 @@ public class MatchTests
         Assert.False(FightTests.Match.player.isDead);
         Assert.Equal(1, Game.Data.GetDailyMission((int)DailyMissionType.VIEW_ADS).number);
         Lose();
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("OnReborn"));
+        Assert.True(FightTests.Match.player.isDead);
         Game.Tap("OnMainMenu", null, 2f);
         Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
         Assert.Equal(0, Game.Data.zeni);

@@ -90,12 +90,20 @@ public class MenuTests
         Assert.True(Game.Data.GetDailyMission(3).isClaimed);
         Assert.Equal(1, Game.Data.GetDailyMission(5).number);
         Assert.Throws<InvalidOperationException>(() => Host.Click(row + "BTN_CLAIM"));
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("RefreshTask"));
+        Assert.False(Game.Save.refreshDailyTaskReward);
 
+        foreach (var id in new[] { 0, 1, 2, 4 }) Game.Data.UpdateDailyMission(id, 3);
+        Game.Start(keepSave: true);
+        Game.Tap("OnDailyMission");
+        foreach (var i in new[] { 0, 1, 2, 4, 5 }) Host.Click("OBJ_DAILY_TASK_PANEL/dailyTaskList" + i + "/BTN_CLAIM");
+        int zeni = Game.Data.zeni;
         Game.Tap("RefreshTask");
         Assert.True(Game.Save.refreshDailyTaskReward);
         Assert.False(Game.Save.doubleDailyTaskReward);
         Assert.False(Game.Data.GetDailyMission(3).isClaimed);
-        Assert.Equal(200, Game.Data.zeni);
+        Assert.Equal(zeni, Game.Data.zeni);
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("RefreshTask"));
     }
 
     [Fact]
@@ -213,8 +221,8 @@ public class MenuTests
     {
         Game.Start();
         Game.Tap("OnNoelGift");
-        var dialog = Host.Dialogs()[0].GetComponent<NoelGiftDialog>();
-        Assert.False(dialog.ClaimButton.gameObject.activeSelf);
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("OnClaim"));
+        Assert.False(Game.Data.IsUnlockCharacter(NoelGiftManager.sNoelGiftFighter));
         Host.Wait(1.2f);
         Assert.Contains("CooldownText: Cooldown: 2", Game.Screen);
         Game.Tap("OnOK");
@@ -224,7 +232,7 @@ public class MenuTests
         Game.Tap("OnNoelGift");
         Game.Tap("OnClaim");
         Assert.True(Game.Data.IsUnlockCharacter(NoelGiftManager.sNoelGiftFighter));
-        Assert.False(((MenuView)Host.CurrentView()).NOEL_GIFT.gameObject.activeSelf);
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("OnNoelGift"));
     }
 
     [Fact]

@@ -241,29 +241,19 @@ public class ShopTests
     }
 
     [Fact]
-    public void PackOffers_OpenTheirDialogs_AndGoToBillingUnpaid()
+    public void PackOffers_MenuPacksAreHidden_NoelAndIapPacksGoToBillingUnpaid()
     {
         Start();
-        Game.Tap("OnStarterPack");
-        Assert.Contains("LBL_LIMIT: Limit times: 23:59:", Game.Screen);
-        var log = Logged(() => Game.Tap("OnBuyIAPPack"));
-        Assert.Contains("purchase not paid " + ShopManager.AGame_StarterPack_1, log);
+        Assert.Throws<InvalidOperationException>(() => Game.Tap("OnStarterPack"));
+        for (int i = 0; i < 6; i++) Assert.Throws<InvalidOperationException>(() => Game.Tap("OnFighterPack", i));
         Assert.Equal(DialogIndex.None, Top);
-        for (int i = 0; i <= 6; i++)
-        {
-            Game.Tap("OnFighterPack", i);
-            Assert.Equal(i == 6 ? DialogIndex.NoelPackDialog : DialogIndex.BuyFighterPack1Dialog + i, Top);
-            Assert.Contains("purchase not paid " + ShopManager.AGamePack[12 + i] + "\n", Logged(() => Game.Tap("OnBuyIAPPack")));
-        }
-        foreach (var combo in new[] { DialogIndex.BuyComboPack1Dialog, DialogIndex.BuyComboPack2Dialog })
-        {
-            DialogManager.Show(combo);
-            Assert.Contains("purchase not paid com.dragon.combo", Logged(() => Game.Tap("OnBuyIAPPack")));
-        }
+        Game.Tap("OnFighterPack", 6);
+        Assert.Equal(DialogIndex.NoelPackDialog, Top);
+        Assert.Contains("purchase not paid " + ShopManager.AGamePack[18] + "\n", Logged(() => Game.Tap("OnBuyIAPPack")));
+        Open("OnShop");
+        Open("OnIAP");
+        Assert.Contains("purchase not paid " + ShopManager.AGame_StarterPack_1, Logged(() => Game.Tap("OnBuyIAPPack", 6)));
         Assert.Empty(Game.Save.iapPurchased);
-        Game.Save.starterPackTime = DateTime.Now.AddDays(-1);
-        Game.Tap("OnStarterPack");
-        Assert.Equal(DialogIndex.None, Top);
     }
 
     [Fact]
