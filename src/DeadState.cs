@@ -34,9 +34,9 @@ public class NPCDeadState : BasicState {
         if (!_parent.moveHandler.isGrounded)
         {
             _velocity.y -= gravity * Time.deltaTime;
-            if (_velocity.x > 0f)
+            if (Mathf.Abs(_velocity.x) > friction * Time.deltaTime)
             {
-                _velocity.x -= friction * Time.deltaTime;
+                _velocity.x -= Mathf.Sign(_velocity.x) * friction * Time.deltaTime;
             }
             else
             {

@@ -92,6 +92,8 @@ public class PlayerChargeEnergyState : BasicState
             if(_parent.isMaxPowerLevel)
             {
                 isMaxKi = true;
+                // No start-up wait: releasing charge goes back to idle at once.
+                waitTime = -1;
                 _parent.animator.Play("idle_3_1");
             }
             else

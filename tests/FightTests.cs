@@ -77,7 +77,15 @@ public class FightTests
     public void HoldingAttackThePlayerWinsByKo()
     {
         StartFight();
-        var seen = Run(60, RewardShown, KeyCode.J);
+        var blows = new List<int>();
+        int hp = Match.npc.HP;
+        var seen = Run(60, () =>
+        {
+            if (Match.npc.HP != hp) blows.Add(hp - (hp = Match.npc.HP));
+            return RewardShown();
+        }, KeyCode.J);
+        // The four combo steps land ATK_COMBO_1..4 (the second is no dash attack).
+        Assert.Contains("20 20 25 35", string.Join(" ", blows));
         Assert.Superset(new HashSet<string> { "P AtkComboStateID", "N HitHardStateID", "winImg", "P WinStateID" }, seen);
         Assert.True(Match.npc.isDead);
         Assert.Equal(0f, Gui.p2Hub.IMG_HP.fillAmount);
@@ -125,6 +133,32 @@ public class FightTests
         Assert.Equal(600, Match.npc.HP);
         player.OnGetHit(Match.npc.GetHitData(HitDataIndexName.ATK_COMBO_1), Vector3.zero);
         Assert.Equal(800, player.HP);
+    }
+
+    [Fact]
+    public void AtTheTopLevelWithFullKiReleasingChargeGoesBackToIdle()
+    {
+        StartFight((int)GameMode.TRANING);
+        var player = Match.player;
+        player.PowerUpLevel();
+        player.KI = player.currentPowerData.maxKI;
+        Assert.Contains("P ChargeEnergyStateID", Run(0.2f, null, KeyCode.L));
+        Run(0.2f);
+        Assert.Equal(StateID.IdleStateID, player.stateID);
+    }
+
+    [Fact]
+    public void AKnockoutInTheAirFacingRightFliesBackLeft()
+    {
+        StartFight();
+        var player = Match.player;
+        Run(0.4f, null, KeyCode.W);
+        Assert.False(player.moveHandler.isGrounded);
+        Assert.True(player.isFacingRight);
+        float x = player._trans.position.x;
+        player.HP = 0;
+        Run(0.5f);
+        Assert.True(player._trans.position.x < x - 50);
     }
 
     [Fact]
