@@ -204,7 +204,8 @@ public class FightTests
         var first = Match.npc;
         var seen = Run(200, RewardShown, KeyCode.J);
         Assert.NotSame(first, Match.npc);
-        Assert.Contains("winImg", seen);
+        // The AI's states each run and hand back (none hangs or stays).
+        Assert.Superset(new HashSet<string> { "N MoveStateID", "N ChargeEnergyStateID", "N NormalMoveStateID", "N BlockStateID", "N CounterStateID", "N SuperMoveStateID", "N HitNormalStateID", "N HitHardStateID", "winImg" }, seen);
         Assert.Contains("LBL_REWARD: x600", Game.Screen);
     }
 }
