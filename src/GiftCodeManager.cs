@@ -77,6 +77,12 @@ public class GiftCodeManager : SingletonMono<GiftCodeManager>, AFramework.ISaveD
             return eReturnCode.InternalError;
         }
 
+        // A code the server does not hold comes back as an error page, not JSON.
+        if (request.isHttpError)
+        {
+            return eReturnCode.Invalid_GiftCode;
+        }
+
         var text = request.downloadHandler.text;
         Debug.LogError(text);
 

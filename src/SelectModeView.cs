@@ -103,8 +103,9 @@ public class SelectModeView : View
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
         SingletonMono<GameManager>.I.gameMode = mode;
         SingletonMono<GameManager>.I.gameDifficult = difficult;
-        // Versus and survival open ArcadeView. Every other mode opens VersusView.
-        if (mode == GameMode.VERSUS || mode == GameMode.SURVIVAL)
+        // The survival modes open ArcadeView. Versus and training, which keep a chosen opponent,
+        // open VersusView.
+        if (mode == GameMode.SURVIVALx2 || mode == GameMode.SURVIVAL)
         {
             SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(() =>
             {

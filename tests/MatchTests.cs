@@ -28,7 +28,7 @@ public class MatchTests
         Assert.Equal(GameDifficult.EASY, Game.Save.gameDifficult);
 
         Game.Tap("OnGo");
-        Assert.Equal(ViewIndex.VersusView, Host.CurrentView().viewID);
+        Assert.Equal(ViewIndex.ArcadeView, Host.CurrentView().viewID);
         Assert.Equal(GameMode.SURVIVALx2, Manager.gameMode);
         Game.Tap("OnBack");
         Assert.Equal(ViewIndex.SelectModeView, Host.CurrentView().viewID);
@@ -49,6 +49,7 @@ public class MatchTests
     public void ChooseFighterRefusesLockedFightersAndPicksTheOpponentWhereTheModeKeepsIt()
     {
         var arcade = ChooseScreen((int)GameMode.VERSUS);
+        Assert.Equal(ViewIndex.VersusView, arcade.viewID);
         var records = ConfigDataManager.configFighter.records;
         int soon = records.FindIndex(r => r.price_type == CurrencyType.COMMING_SOON), locked = records.FindIndex(r => r.name == "MONK");
         Assert.False(arcade.characterItems[soon].gameObject.activeSelf);

@@ -157,8 +157,8 @@ public class MenuTests
             while (server.IsListening)
             {
                 var context = await server.GetContextAsync();
-                codes.TryGetValue(context.Request.Url.AbsolutePath.Trim('/'), out var body);
-                var bytes = System.Text.Encoding.UTF8.GetBytes(body ?? "null");
+                if (!codes.TryGetValue(context.Request.Url.AbsolutePath.Trim('/'), out var body)) context.Response.StatusCode = 404;
+                var bytes = System.Text.Encoding.UTF8.GetBytes(body ?? "<html>Not found</html>");
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
@@ -198,6 +198,7 @@ public class MenuTests
             Assert.True(Game.Data.IsUnlockCharacter("KNIGHT"));
             Assert.Equal("Giftcode error: UsedGiftCode!!", UseCode("GIFT0001"));
             Assert.Equal("Giftcode error: Invalid_GiftCode!!", UseCode("GIFT1"));
+            Assert.Equal("Giftcode error: Invalid_GiftCode!!", UseCode("GIFT0009"));
             Assert.Equal("Giftcode error: WrongUDID!!", UseCode("GIFT0002"));
             Assert.Equal("Receive gift success!!", UseCode("GIFT0003"));
             Assert.Equal(57, Game.Data.diamond);

@@ -24,6 +24,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isDone => task != null && task.IsCompleted;
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
         public string error { get; private set; }
 
         public AsyncOperation Send()
@@ -34,7 +35,8 @@ namespace UnityEngine.Networking
                 {
                     var response = await client.GetAsync(url);
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
-                    if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                    isHttpError = !response.IsSuccessStatusCode;
+                    if (isHttpError) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception e)
                 {
