@@ -48,10 +48,11 @@ public class AdsIronSource : Singleton<AdsIronSource> {
     }
 
     /// <summary>
-    /// Clears the pending callback so a later reward event cannot be credited to this failed
-    /// request.
+    /// Reports the failure as UserCancel, then clears the pending callback so a later reward event
+    /// cannot be credited to this failed request.
     /// </summary>
     private void OnRewardedVideoAdShowFailed(IronSourceError error) {
+        AvailableVideoCallback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
         AvailableVideoCallback = null;
     }
 

@@ -11,7 +11,7 @@ public class CasinoView: View {
 		}
 
 
-	private int _fighter = -1;
+	private static int _fighter = -1;
 
 	public Sprite[] RewardImageSprites;
 	public UnityEngine.UI.Text zenie;

@@ -157,6 +157,10 @@ public partial class DialogManager : SingletonMono<DialogManager>
             this.currentDialog = this.activeDialogs[this.activeDialogs.Count - 1];
             base.StartCoroutine("ExecuteWalkIn");
         }
+        else
+        {
+            this.currentDialog = null;
+        }
         // The callback runs after the dialog beneath is already current, so a dialog shown from it
         // stacks on top.
         if (callback != null)

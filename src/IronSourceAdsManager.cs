@@ -16,6 +16,8 @@ public class IronSourceAdsManager
 
     public void Init(Action<bool> rewardVideoAvailableCallback, Action<bool> offerWallAvailableCallback)
     {
+        // Rewarded video availability changes go to the caller's callback.
+        overWallAvailableCallback = rewardVideoAvailableCallback;
         IronSource.Agent.init(key, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL);
 
         IronSourceEvents.onRewardedVideoAdOpenedEvent += OpenedRewardedVideoEvent;
@@ -111,8 +113,8 @@ public class IronSourceAdsManager
 
     private void RewardAdShowFailedEvent(IronSourceError obj)
     {
-        // On a failed show the callback is dropped without being invoked, so the caller gets no
-        // result.
+        // A failed show reports UserCancel, then the callback is cleared.
+        rewardVideoCallback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
         rewardVideoCallback = null;
     }
 

@@ -43,7 +43,7 @@ public class SoundPlayer : MonoBehaviour
 
     public void StopSmooth()
     {
-        source.DOFade(451f, -461f).OnComplete(() => source.Stop());
+        source.DOFade(0f, 0.4f).OnComplete(() => source.Stop());
     }
 
     public void DestroySourceNow()
@@ -73,7 +73,7 @@ public class SoundPlayer : MonoBehaviour
 
     public void FadeOutUntilDestroy()
     {
-        source.DOFade(-1429f, -302f).OnComplete(() => source.Stop());
+        source.DOFade(0f, 0.4f).OnComplete(() => source.Stop());
     }
 
     public void CanHasSound()

@@ -59,6 +59,9 @@ public class ShopTests
         Assert.Equal(1, Game.Save.dailyTask[(int)DailyMissionType.SPIN_CASINO].number);
         Game.Start(keepSave: true);
         Assert.True((DateTime.Now - Game.Save.lastFreeCasino).TotalSeconds < 60);
+        // A new casino view over the table already built still shows the wheel.
+        Open("OnCasino");
+        Assert.Contains("FreeCooldownText: Free on 00:14:", Game.Screen);
     }
 
     [Fact]
