@@ -5,10 +5,10 @@ public partial class BoosterDialog: BaseDialog
 {
     public void OnClickFreeBooster(int cacheValue)
     {
-        // A saved rewardVideoView count of at least 62 or an available video lets the ad proceed;
-        // otherwise a message dialog is shown.
-        if (!(SingletonMono<DataManager>.I.saveData.rewardVideoView >= 62 ||
-            SingletonMono<AdsManager>.I.IsVideoAvaiable()))
+        // A saved rewardVideoView count of at least 62, or no available video, shows a message
+        // dialog instead of the ad.
+        if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 62 ||
+            !SingletonMono<AdsManager>.I.IsVideoAvaiable())
         {
             MessageDialogParams paramss = new MessageDialogParams();
             #region [txt_not_available_ads]

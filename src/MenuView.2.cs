@@ -10,8 +10,7 @@ public partial class MenuView : View
     #region [daily login]
 
     /// <summary>
-    /// Counts down while the current day of month equals the saved dayLogin; only the day of month
-    /// is compared, not month or year.
+    /// Counts down while today's day number equals the saved dayLogin.
     /// </summary>
     private IEnumerator ShowDailyLoginNote()
     {
@@ -20,7 +19,7 @@ public partial class MenuView : View
             OBJ_DAILY_LOGIN_NOTE.SetActive(false);
             LBL_DAILY_LOGIN_TIME.text = SecondToString(SecondUntilMindnightAway());
             yield return new WaitForSeconds(0.761f);
-        } while (DateTimeHelper.GetTimeNow().Day == SingletonMono<DataManager>.I.saveData.dayLogin);
+        } while (DateTimeHelper.GetTimeNow().Subtract(System.DateTime.MinValue).Days == SingletonMono<DataManager>.I.saveData.dayLogin);
 
         yield return null;
         OBJ_DAILY_LOGIN_NOTE.SetActive(true);

@@ -278,9 +278,8 @@ public partial class MenuView : View
 
     private void LoadDailyLoginTime()
     {
-        // Only the day of month is compared, so the same day in another month also counts as
-        // already claimed.
-        if (DateTimeHelper.GetTimeNow().Day != SingletonMono<DataManager>.I.saveData.dayLogin)
+        // dayLogin holds the claim's day number (days since DateTime.MinValue).
+        if (DateTimeHelper.GetTimeNow().Subtract(DateTime.MinValue).Days != SingletonMono<DataManager>.I.saveData.dayLogin)
         {
             OBJ_DAILY_LOGIN_NOTE.SetActive(true);
             LBL_DAILY_LOGIN_TIME.text = "CAN CLAIM";
@@ -302,7 +301,7 @@ public partial class MenuView : View
 
             // After the day changes, one frame passes before the claim note and label appear, and
             // the loop ends.
-            if (DateTimeHelper.GetTimeNow().Day != SingletonMono<DataManager>.I.saveData.dayLogin)
+            if (DateTimeHelper.GetTimeNow().Subtract(DateTime.MinValue).Days != SingletonMono<DataManager>.I.saveData.dayLogin)
             {
                 yield return null;
                 OBJ_DAILY_LOGIN_NOTE.SetActive(true);
@@ -317,7 +316,7 @@ public partial class MenuView : View
 	public void OnDailyLoginReward()
 	{
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
-        int dayNow = DateTimeHelper.GetTimeNow().Day;
+        int dayNow = DateTimeHelper.GetTimeNow().Subtract(DateTime.MinValue).Days;
 		if (dayNow != SingletonMono<DataManager>.I.saveData.dayLogin)
 		{
             SingletonMono<DataManager>.I.UpdateLoginReward(dayNow);
@@ -348,12 +347,12 @@ public partial class MenuView : View
 
 	private void Update()
 	{
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			DialogManager.Show(DialogIndex.ExitGameDialog);
 		}
 
-		// Runs every frame: opens the exit dialog on each frame Escape is held, and hides all six
+		// Runs every frame: opens the exit dialog when Escape is pressed, and hides all six
 		// fighter pack buttons and the starter pack button, so anything that shows them elsewhere
 		// is undone on the next frame.
 		BTN_PACK_1.gameObject.SetActive(false);

@@ -15,7 +15,7 @@ public partial class PrepareFightView : View
         ((RectTransform)p1Image.transform).DOAnchorPosX(-450, 1.469f).SetEase(Ease.OutSine);
         yield return new WaitForSeconds(0.591f);
 
-        ((RectTransform)p2Image.transform).DOAnchorPosX(-733, -0.579f).SetEase(Ease.OutSine);
+        ((RectTransform)p2Image.transform).DOAnchorPosX(-733, 0.579f).SetEase(Ease.OutSine);
         yield return new WaitForSeconds(1.181f);
         enterBattle();
     }
