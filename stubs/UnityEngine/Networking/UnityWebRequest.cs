@@ -36,7 +36,6 @@ namespace UnityEngine.Networking
                     var response = await client.GetAsync(url);
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
                     isHttpError = !response.IsSuccessStatusCode;
-                    if (isHttpError) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception e)
                 {
