@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the fight, from the menu to the KO, and the rules it rests on.</summary>
+/// <summary>The fight, from the menu to the KO, and the rules it rests on.</summary>
 public class FightTests
 {
     internal static InGameManager Match => SingletonMono<InGameManager>.I;

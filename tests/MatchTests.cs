@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 13-15, 17, 18: the screens around a fight.</summary>
+/// <summary>The screens around a fight.</summary>
 public class MatchTests
 {
     static GameManager Manager => SingletonMono<GameManager>.I;

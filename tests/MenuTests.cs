@@ -9,7 +9,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-8 and 20: the start and the main menu's own jobs.</summary>
+/// <summary>The start and the main menu's own jobs.</summary>
 public class MenuTests
 {
     static void EditSave(Action<JObject> edit)

@@ -7,7 +7,7 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 (casino), 10 (shop), 11 (IAP shop), 12 (pack offers, ads achievement), 19 (ads, analytics).</summary>
+/// <summary>The casino, the shop, the IAP shop, the pack offers and ads achievement, ads and analytics.</summary>
 public class ShopTests
 {
     static void Start(int zeni = 0, int diamond = 0)
