@@ -12,7 +12,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _sounds.Length, index = 0; index < i; index++) {
+        for (int length = _sounds.Length, index = 0; index < length; index++) {
             _sounds[index].Pause();
         }
     }
@@ -36,8 +36,8 @@ public class AudioHandle : MonoBehaviour {
         for (int index = 0; index < length; index++) {
             _sounds[index] = new Sound(_soundList[index]);
 
-            GameObject obj = new GameObject(gameObject.name + "_sound_" + index);
-            _sounds[index].SetSource(obj.AddComponent<AudioSource>());
+            GameObject soundObject = new GameObject(gameObject.name + "_sound_" + index);
+            _sounds[index].SetSource(soundObject.AddComponent<AudioSource>());
         }
     }
 
@@ -51,7 +51,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _soundList.Length, index = 0; index < i; index++) {
+        for (int length = _soundList.Length, index = 0; index < length; index++) {
             _sounds[index].SetSoundData(_soundList[index]);
         }
     }
@@ -60,7 +60,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _sounds.Length, index = 0; index < i; index++) {
+        for (int length = _sounds.Length, index = 0; index < length; index++) {
             // The first entry with a matching index wins, so later entries with the same index are
             // never reached.
             if (_sounds[index].soundData.soundIndex == _index) {
@@ -74,7 +74,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _sounds.Length, index = 0; index < i; index++) {
+        for (int length = _sounds.Length, index = 0; index < length; index++) {
             if (_sounds[index].soundData.soundIndex == _index) {
                 _sounds[index].StopSmooth();
                 return;
@@ -86,7 +86,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _sounds.Length, index = 0; index < i; index++) {
+        for (int length = _sounds.Length, index = 0; index < length; index++) {
             _sounds[index].Resume();
         }
     }
@@ -95,7 +95,7 @@ public class AudioHandle : MonoBehaviour {
         if (_isSoundOff)
             return;
 
-        for (int i = _sounds.Length, index = 0; index < i; index++) {
+        for (int length = _sounds.Length, index = 0; index < length; index++) {
             if (_sounds[index].soundData.soundIndex == _index) {
                 _sounds[index].Stop();
                 return;

@@ -234,7 +234,7 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public HitData GetHitData(HitDataIndexName index)
     {
-        for (int i = 0,l_ = currentPowerData.hitDataList.Length; i < l_; ++i)
+        for (int i = 0,length = currentPowerData.hitDataList.Length; i < length; ++i)
         {
             if (currentPowerData.hitDataList[i].index == index)
                 return currentPowerData.hitDataList[i];

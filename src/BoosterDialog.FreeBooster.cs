@@ -10,12 +10,12 @@ public partial class BoosterDialog: BaseDialog
         if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 62 ||
             !SingletonMono<AdsManager>.I.IsVideoAvaiable())
         {
-            MessageDialogParams paramss = new MessageDialogParams();
+            MessageDialogParams messageDialogParams = new MessageDialogParams();
             #region [txt_not_available_ads]
-            paramss.msg = "Ads not available! Please come back later!";
+            messageDialogParams.msg = "Ads not available! Please come back later!";
             #endregion
 
-            DialogManager.Show(DialogIndex.MessageDialog, paramss);
+            DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
             return;
         }
 

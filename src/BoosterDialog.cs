@@ -119,7 +119,7 @@ public partial class BoosterDialog : BaseDialog
             }
             // A false return means the video did not start. The reward is granted only if the
             // callback reports None.
-            bool flag = SingletonMono<AdsManager>.I.ShowVideo(delegate (AdsManager.AdsVideoEndError status)
+            bool videoStarted = SingletonMono<AdsManager>.I.ShowVideo(delegate (AdsManager.AdsVideoEndError status)
             {
                 if (status == AdsManager.AdsVideoEndError.None)
                 {
@@ -143,11 +143,11 @@ public partial class BoosterDialog : BaseDialog
                     this.UpdateView();
                 }
             });
-            if (!flag)
+            if (!videoStarted)
             {
-                MessageDialogParams messageDialogParams2 = new MessageDialogParams();
-                messageDialogParams2.msg = "Ads not available! Please come back later!";
-                DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams2);
+                MessageDialogParams messageDialogParams = new MessageDialogParams();
+                messageDialogParams.msg = "Ads not available! Please come back later!";
+                DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
             }
         };
         if (cacheValue == 0)
