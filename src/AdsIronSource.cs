@@ -6,7 +6,7 @@ public class AdsIronSource : Singleton<AdsIronSource> {
     /// Holds the callback for the rewarded video being shown. It is cleared after a reward or a
     /// show failure, so it fires at most once.
     /// </summary>
-    private Action<AdsManager.AdsVideoEndError> AvailableVideoCallback = null;
+    private Action<AdsManager.AdsVideoEndError> RewardVideoCallback = null;
     private Action<bool> VideoAvailableCallback;
 
     public AdsIronSource() { }
@@ -52,8 +52,8 @@ public class AdsIronSource : Singleton<AdsIronSource> {
     /// cannot be credited to this failed request.
     /// </summary>
     private void OnRewardedVideoAdShowFailed(IronSourceError error) {
-        AvailableVideoCallback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
-        AvailableVideoCallback = null;
+        RewardVideoCallback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
+        RewardVideoCallback = null;
     }
 
     private void OnRewardedVideoAdEnded() {
@@ -87,7 +87,7 @@ public class AdsIronSource : Singleton<AdsIronSource> {
     /// </summary>
     public bool PlayRewardVideo(Action<AdsManager.AdsVideoEndError> callback) {
         if (IsVideoAvaiable()) {
-            AvailableVideoCallback = callback;
+            RewardVideoCallback = callback;
             IronSource.Agent.showRewardedVideo();
             return true;
         }
@@ -107,9 +107,9 @@ public class AdsIronSource : Singleton<AdsIronSource> {
     /// cleared after running so a repeated event does nothing.
     /// </summary>
     private void OnRewardedVideoAdRewarded(IronSourcePlacement placement) {
-        if (AvailableVideoCallback != null) {
-            AvailableVideoCallback(AdsManager.AdsVideoEndError.None);
-            AvailableVideoCallback = null;
+        if (RewardVideoCallback != null) {
+            RewardVideoCallback(AdsManager.AdsVideoEndError.None);
+            RewardVideoCallback = null;
         }
     }
 
