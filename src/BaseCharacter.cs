@@ -136,7 +136,7 @@ public class BaseCharacter : MonoBehaviour
             if (hp <= 0)
                 OnDead();
             else
-               hub.SetHp((float)hp/ (float)maxHP);
+               hub.SetHp((float)hp/ maxHP);
         }
     }
 
