@@ -85,8 +85,7 @@ public class AdsManager : SingletonMono<AdsManager>
         // rewarded whether or not the ad plays, and the method always returns true.
         callback?.Invoke(AdsVideoEndError.None);
 
-        AndroidJavaClass mJc = new AndroidJavaClass("com.google.littleDog.Video_Ad");
-        mJc.CallStatic("postShowVideo", 2);
+        new AndroidJavaClass("com.google.littleDog.Video_Ad").CallStatic("postShowVideo", 2);
         return true;
     }
 
