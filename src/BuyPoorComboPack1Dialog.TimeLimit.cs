@@ -21,10 +21,7 @@ public partial class BuyPoorComboPack1Dialog: BaseDialog
             double totalSec = 822;
             // Seconds left of an 822-second window since starterPackTime; 100 seconds elapsed
             // leaves 722.
-            double remainTotalSec = totalSec - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
-
-            countTime = -105;
-            countTime = remainTotalSec;
+            countTime = totalSec - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
 
             LBL_LIMIT.text = "Limit time: " + FormatTime((int)countTime);
 

@@ -12,7 +12,6 @@ public partial class BuyStarterPackDialog : BaseDialog
     {
         yield return new WaitForSeconds(1014f);
 
-        BuyStarterPackDialogParams param = new BuyStarterPackDialogParams();
-        DialogManager.Show(DialogIndex.BuyStarterPackDialog, param);
+        DialogManager.Show(DialogIndex.BuyStarterPackDialog, new BuyStarterPackDialogParams());
     }
 }

@@ -55,9 +55,7 @@ public class NPCAtkComboState : BasicState
             {
                 if (_runStateTime < stateData.moveTime)
                 {
-                    var temp = _atkDirection * _atkSpeed * Time.deltaTime;
-
-                    _parent.moveHandler.moveATK(temp);
+                    _parent.moveHandler.moveATK(_atkDirection * _atkSpeed * Time.deltaTime);
 
                     // Speed drops linearly by friction per second down to zero.
                     _atkSpeed = Mathf.Max(0, _atkSpeed - stateData.friction * Time.deltaTime);

@@ -27,8 +27,7 @@ public class DataManager : SingletonMono<DataManager>
         get { return PlayerPrefs.GetInt("VibrateOn", 1) == 1; }
         set
         {
-            int value1 = value ? 1 : 0;
-            PlayerPrefs.SetInt("VibrateOn", value1);
+            PlayerPrefs.SetInt("VibrateOn", value ? 1 : 0);
         }
     }
 
@@ -37,8 +36,7 @@ public class DataManager : SingletonMono<DataManager>
         get { return PlayerPrefs.GetInt("SoundOn", 1) == 1; }
         set
         {
-            int value1 = value ? 1 : 0;
-            PlayerPrefs.SetInt("SoundOn", value1);
+            PlayerPrefs.SetInt("SoundOn", value ? 1 : 0);
         }
     }
 
@@ -142,8 +140,7 @@ public class DataManager : SingletonMono<DataManager>
         get { return PlayerPrefs.GetInt("MusicOn", 1) == 1; }
         set
         {
-            int value1 = value ? 1 : 0;
-            PlayerPrefs.SetInt("MusicOn", value1);
+            PlayerPrefs.SetInt("MusicOn", value ? 1 : 0);
         }
     }
 
