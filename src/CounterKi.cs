@@ -29,7 +29,7 @@ public class CounterKi : BaseSkill
     private void CheckHit(Vector2 step)
     {
         RaycastHit2D raycastHit2D = Physics2D.Raycast(_tranform.position, _tranform.right, step.magnitude, targetMask);
-        if ((bool)raycastHit2D)
+        if (raycastHit2D)
         {
             _isCollided = true;
             if (raycastHit2D.collider.CompareTag("KI_BLAST"))
