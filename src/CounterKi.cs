@@ -32,7 +32,7 @@ public class CounterKi : BaseSkill
         if (raycastHit2D)
         {
             _isCollided = true;
-            if (raycastHit2D.collider.CompareTag("KI_BLAST"))
+            if (raycastHit2D.collider.CompareTag(Tag.KI_BLAST))
             {
                 // An enemy blast is cancelled, not damaged, and the shot despawns without applying
                 // its hit data.
