@@ -15,9 +15,9 @@ public class DailyTaskPanel : MonoBehaviour
     private RectTransform thisTRANSFORM = null;
 
     private bool isSetup = false;
-    private const float hidePos = -255f;
-    private const float showPos = 210f;
-    private const float currentPos = -210f;
+    private const float panelPosY = -255f;
+    private const float closedPosX = 210f;
+    private const float openPosX = -210f;
     private const float MOVE_DURATION = 0.3f;
 
     /// <summary>
@@ -28,7 +28,7 @@ public class DailyTaskPanel : MonoBehaviour
     {
         thisTRANSFORM = GetComponent<RectTransform>();
 
-        thisTRANSFORM.anchoredPosition = new Vector2(showPos, hidePos);
+        thisTRANSFORM.anchoredPosition = new Vector2(closedPosX, panelPosY);
 
         if (!isSetup)
         {
@@ -131,12 +131,12 @@ public class DailyTaskPanel : MonoBehaviour
 
     public void Open()
     {
-        thisTRANSFORM.DOAnchorPosX(currentPos, MOVE_DURATION);
+        thisTRANSFORM.DOAnchorPosX(openPosX, MOVE_DURATION);
     }
 
     public void Close()
     {
-        thisTRANSFORM.DOAnchorPosX(showPos, MOVE_DURATION);
+        thisTRANSFORM.DOAnchorPosX(closedPosX, MOVE_DURATION);
     }
 
     public void RefreshTask()
