@@ -290,14 +290,14 @@ public class CasinoView: View {
 			return;
 		}
 
-		var dialogParams1 = new MessageWithOptionDialogParams();
-		dialogParams1.option = "观看";
-		dialogParams1.defaultOption = "返回";
-		dialogParams1.OnBackButton = delegate()
+		var optionParams = new MessageWithOptionDialogParams();
+		optionParams.option = "观看";
+		optionParams.defaultOption = "返回";
+		optionParams.OnBackButton = delegate()
         {
 
         };
-		dialogParams1.OnOptionButton = delegate()
+		optionParams.OnOptionButton = delegate()
         {
 			// isSpining is set before the video so no other spin starts while it plays. The spin
 			// runs whatever error the video reports.
@@ -309,8 +309,8 @@ public class CasinoView: View {
 			});
 		};
 
-		dialogParams1.msg = string.Format("观看广告视频免费获得旋转次数!!");
-		DialogManager.Show(DialogIndex.MessageWithOptionDialog, dialogParams1);
+		optionParams.msg = string.Format("观看广告视频免费获得旋转次数!!");
+		DialogManager.Show(DialogIndex.MessageWithOptionDialog, optionParams);
 	}
 
 	void Spin(SpinType type)

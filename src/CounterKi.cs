@@ -52,11 +52,11 @@ public class CounterKi : BaseSkill
 
     private void Update()
     {
-        Vector3 vector = _tranform.right * moveSpeed * Time.deltaTime;
+        Vector3 step = _tranform.right * moveSpeed * Time.deltaTime;
         // The path of this frame's step is checked before moving, so a fast shot cannot pass
         // through a target between frames.
-        CheckHit(vector);
-        _tranform.position += vector;
+        CheckHit(step);
+        _tranform.position += step;
     }
 
     private void Start()
