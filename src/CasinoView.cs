@@ -309,7 +309,7 @@ public class CasinoView: View {
 			});
 		};
 
-		optionParams.msg = string.Format("观看广告视频免费获得旋转次数!!");
+		optionParams.msg = "观看广告视频免费获得旋转次数!!";
 		DialogManager.Show(DialogIndex.MessageWithOptionDialog, optionParams);
 	}
 
