@@ -29,10 +29,10 @@ public class CounterKi : BaseSkill
     private void CheckHit(Vector2 step)
     {
         RaycastHit2D raycastHit2D = Physics2D.Raycast(_tranform.position, _tranform.right, step.magnitude, targetMask);
-        if ((bool)raycastHit2D)
+        if (raycastHit2D)
         {
             _isCollided = true;
-            if (raycastHit2D.collider.CompareTag("KI_BLAST"))
+            if (raycastHit2D.collider.CompareTag(Tag.KI_BLAST))
             {
                 // An enemy blast is cancelled, not damaged, and the shot despawns without applying
                 // its hit data.
@@ -52,11 +52,11 @@ public class CounterKi : BaseSkill
 
     private void Update()
     {
-        Vector3 vector = _tranform.right * moveSpeed * Time.deltaTime;
+        Vector3 step = _tranform.right * moveSpeed * Time.deltaTime;
         // The path of this frame's step is checked before moving, so a fast shot cannot pass
         // through a target between frames.
-        CheckHit(vector);
-        _tranform.position += vector;
+        CheckHit(step);
+        _tranform.position += step;
     }
 
     private void Start()
