@@ -10,7 +10,7 @@ public class Kameha : BaseSkill
 {
     public float moveSpeed = 1f;
     private float direction = 1f;
-    private Transform owner_transform;
+    private Transform cachedTransform;
     public float height;
     public Transform startPoint;
     public Transform midPoint;
@@ -40,7 +40,7 @@ public class Kameha : BaseSkill
 
     private void Start()
     {
-        owner_transform = transform;
+        cachedTransform = transform;
     }
 
     public override void StartSkill(BaseCharacter _owner)
@@ -159,7 +159,7 @@ public class Kameha : BaseSkill
         {
             for (int i = 0; i < length; i++)
             {
-                if (hits[i].transform.Equals(owner_transform))
+                if (hits[i].transform.Equals(cachedTransform))
                 {
                     continue;
                 }
@@ -246,7 +246,7 @@ public class Kameha : BaseSkill
         {
             for (int i = 0; i < length; i++)
             {
-                if (hits[i].transform.Equals(owner_transform))
+                if (hits[i].transform.Equals(cachedTransform))
                 {
                     continue;
                 }

@@ -9,13 +9,13 @@ public class KiBlast : BaseSkill
 {
     public float moveSpeed = 500f;
     public float lifeTime = 5f;
-    private Transform owner_transform;
+    private Transform cachedTransform;
     private bool hasSendHitFx; 
     private HitData hitData;
     // Use this for initialization
     void Start()
     {
-        owner_transform = transform;
+        cachedTransform = transform;
     }
 
     /// <summary>
@@ -33,22 +33,22 @@ public class KiBlast : BaseSkill
         if (hasSendHitFx)
         {
             Transform hitFx = owner.effectSpam.SpawnPrefab(hitData.hitFx);
-            hitFx.position = owner_transform.position;
+            hitFx.position = cachedTransform.position;
         }
     }
 
     // Update is called once per frame
     void Update()
     {
-        Vector3 dirVector = owner_transform.right * moveSpeed * Time.deltaTime;
+        Vector3 dirVector = cachedTransform.right * moveSpeed * Time.deltaTime;
         // The ray covers this frame's step before the move, so thin colliders are not skipped.
         // Example: 500 × 0.02 gives 10 units.
         CheckCollision(dirVector);
-        owner_transform.position += dirVector;
+        cachedTransform.position += dirVector;
     }
     private void CheckCollision(Vector2 _newDistance)
     {
-        RaycastHit2D hit = Physics2D.Raycast(owner_transform.position, owner_transform.right, _newDistance.magnitude, targetMask);
+        RaycastHit2D hit = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, _newDistance.magnitude, targetMask);
         if (hit)
         {
             hasSendHitFx = true;
@@ -56,16 +56,16 @@ public class KiBlast : BaseSkill
             if (hit.collider.CompareTag(Tag.KI_BLAST))
             {
                 hit.collider.GetComponent<BaseSkill>().GetDestroy();
-                owner.effectSpam.DespawnPrefab(owner_transform);
+                owner.effectSpam.DespawnPrefab(cachedTransform);
                 return;
             }
             HitboxArea health = hit.collider.GetComponent<HitboxArea>();
             if (health != null)
             {
-                health.parent.OnGetHit(hitData, owner_transform.position);
+                health.parent.OnGetHit(hitData, cachedTransform.position);
             }
             // Any hit in the mask ends the blast, even one without a hitbox.
-            owner.effectSpam.DespawnPrefab(owner_transform);
+            owner.effectSpam.DespawnPrefab(cachedTransform);
         }
     }
 
