@@ -78,7 +78,6 @@ public class Kameha : BaseSkill
         // Example: own push 3, opposing push 5, deltaTime 0.02 gives a change of -0.04, so the
         // beam shrinks.
         currentLenght += (currentPushSpeed - opponentPushSpeed) * Time.deltaTime;
-        Vector3 endTemp = endPoint.position;
         endPoint.position = startPoint.position + dirVector * (currentLenght - 1f);
         Vector2 newSize = beamCollider.size;
         newSize.x = currentLenght;
@@ -115,7 +114,6 @@ public class Kameha : BaseSkill
         // The facing comes from the sign of the horizontal scale.
         direction = transform.localScale.x > 0 ? 1 : -1;
         currentLenght = startSize + endSize;
-        Vector3 endTemp = endPoint.position;
         endPoint.position = startPoint.position + startPoint.right * direction * currentLenght;
         Vector2 newSize = beamCollider.size;
         newSize.x = currentLenght;
