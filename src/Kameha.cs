@@ -147,11 +147,11 @@ public class Kameha : BaseSkill
     }
     private void CheckCollision()
     {
-        Vector3 midPoint = (startPoint.position + endPoint.position) / 2;
+        Vector3 center = (startPoint.position + endPoint.position) / 2;
         float distance = Vector3.Distance(startPoint.position, endPoint.position);
         Vector2 newSize = new Vector2(distance, height);
         // A zero direction and zero distance make this an overlap test over the current beam span.
-        RaycastHit2D[] hits = Physics2D.BoxCastAll(midPoint, newSize, startPoint.eulerAngles.z, Vector2.zero, 0, targetMask);
+        RaycastHit2D[] hits = Physics2D.BoxCastAll(center, newSize, startPoint.eulerAngles.z, Vector2.zero, 0, targetMask);
         int length = hits.Length;
         if (length > 0)
         {
@@ -199,8 +199,8 @@ public class Kameha : BaseSkill
                         }
                     }
                 }
-                HitboxArea health = hits[i].collider.GetComponent<HitboxArea>();
-                if (health != null)
+                HitboxArea hitbox = hits[i].collider.GetComponent<HitboxArea>();
+                if (hitbox != null)
                 {
                     //normal attack
                     if (hitCount < 5)
@@ -209,7 +209,7 @@ public class Kameha : BaseSkill
                         {
                             hitCount++;
                             lastHitTime = Time.time;
-                            health.parent.OnGetHit(ulLoopHitData, hits[i].point);
+                            hitbox.parent.OnGetHit(ulLoopHitData, hits[i].point);
                             Transform hitFx = owner.effectSpam.SpawnPrefab(ulLoopHitData.hitFx);
                             hitFx.position = hits[i].point;
                         }
@@ -217,7 +217,7 @@ public class Kameha : BaseSkill
                     else
                     {
                         isImpacted = true;
-                        health.parent.OnGetHit(ulEndHitData, hits[i].point);
+                        hitbox.parent.OnGetHit(ulEndHitData, hits[i].point);
                         Transform hitFx = owner.effectSpam.SpawnPrefab(ulEndHitData.hitFx);
                         hitFx.position = hits[i].point;
                         SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, false, false);
@@ -260,8 +260,8 @@ public class Kameha : BaseSkill
                 }
 
                 //normal attack
-                HitboxArea health = hits[i].collider.GetComponent<HitboxArea>();
-                if (health != null)
+                HitboxArea hitbox = hits[i].collider.GetComponent<HitboxArea>();
+                if (hitbox != null)
                 {
                     return true;
                 }

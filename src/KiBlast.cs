@@ -59,10 +59,10 @@ public class KiBlast : BaseSkill
                 owner.effectSpam.DespawnPrefab(cachedTransform);
                 return;
             }
-            HitboxArea health = hit.collider.GetComponent<HitboxArea>();
-            if (health != null)
+            HitboxArea hitbox = hit.collider.GetComponent<HitboxArea>();
+            if (hitbox != null)
             {
-                health.parent.OnGetHit(hitData, cachedTransform.position);
+                hitbox.parent.OnGetHit(hitData, cachedTransform.position);
             }
             // Any hit in the mask ends the blast, even one without a hitbox.
             owner.effectSpam.DespawnPrefab(cachedTransform);
