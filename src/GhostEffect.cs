@@ -13,16 +13,16 @@ public class GhostEffect : MonoBehaviour
     private Transform thisTransform;
     private Color color = new Color(255f, 255f, 255f, 100f);
     private List<SpriteRenderer> listGhosts = new List<SpriteRenderer>();
-    private float timeSubstrate;
+    private float startAlpha;
     private int count;
-    private int ghostWaitDelayWait = 15;
+    private int ghostLifeFrames = 15;
     #endregion
 
     void Start()
     {
         thisTransform = transform;
         prefabPool = PoolManager.Pools["InGameEffect"];
-        timeSubstrate = color.a;
+        startAlpha = color.a;
 
     }
     public void SetSprSortingOrder(int order)
@@ -34,7 +34,7 @@ public class GhostEffect : MonoBehaviour
     {
         isGhosting = true;
         color = _color;
-        timeSubstrate = color.a;
+        startAlpha = color.a;
     }
 
     public void StopGhostFx()
@@ -62,10 +62,10 @@ public class GhostEffect : MonoBehaviour
                 count--;
             }
 
-            float alpha = timeSubstrate;
+            float alpha = startAlpha;
             // Alpha steps down evenly from the newest ghost to the oldest. With alpha 0.9 and
             // three ghosts they get 0.6, 0.3 and 0, so the oldest is fully transparent.
-            float alphaAmount = timeSubstrate / listGhosts.Count;
+            float alphaAmount = startAlpha / listGhosts.Count;
 
             for (int i = listGhosts.Count - 1; i >= 0; i--)
             {
@@ -76,7 +76,7 @@ public class GhostEffect : MonoBehaviour
         }
     }
 
-    // A copy of the body sprite where it stands now, drawn behind it, gone after ghostWaitDelayWait frames.
+    // A copy of the body sprite where it stands now, drawn behind it, gone after ghostLifeFrames frames.
     void AddGhost()
     {
         listGhosts.RemoveAll(g => !prefabPool.IsSpawned(g.transform));
@@ -88,6 +88,6 @@ public class GhostEffect : MonoBehaviour
         ghostSprite.sprite = spriteRenderer.sprite;
         ghostSprite.sortingOrder = spriteRenderer.sortingOrder - 1;
         listGhosts.Add(ghostSprite);
-        prefabPool.Despawn(ghost, ghostWaitDelayWait * Time.deltaTime);
+        prefabPool.Despawn(ghost, ghostLifeFrames * Time.deltaTime);
     }
 }
