@@ -11,13 +11,13 @@ using Facebook.Unity;
 public class IronSourceAdsManager
 {
     static string key = "YOUR_IRONSOURCE_APP_KEY";
-    Action<bool> overWallAvailableCallback;
+    Action<bool> videoAvailableCallback;
     Action<AdsManager.AdsVideoEndError> rewardVideoCallback;
 
     public void Init(Action<bool> rewardVideoAvailableCallback, Action<bool> offerWallAvailableCallback)
     {
         // Rewarded video availability changes go to the caller's callback.
-        overWallAvailableCallback = rewardVideoAvailableCallback;
+        videoAvailableCallback = rewardVideoAvailableCallback;
         IronSource.Agent.init(key, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL);
 
         IronSourceEvents.onRewardedVideoAdOpenedEvent += OpenedRewardedVideoEvent;
@@ -78,9 +78,9 @@ public class IronSourceAdsManager
        
     }
 
-    private void AvailabilityChangedEvent(bool AvailableCallback)
+    private void AvailabilityChangedEvent(bool available)
     {
-        overWallAvailableCallback?.Invoke(AvailableCallback);
+        videoAvailableCallback?.Invoke(available);
     }
     
 
