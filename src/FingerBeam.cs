@@ -37,8 +37,7 @@ public class FingerBeam : BaseSkill
 
     private void UpdateBeamLength()
     {
-        var right = startPoint.right;
-        var vector = right * _direction;
+        var vector = startPoint.right * _direction;
 
 		_length = _length + moveSpeed * Time.deltaTime;
 		endPoint.position = startPoint.position + (vector * _length);
@@ -89,14 +88,12 @@ public class FingerBeam : BaseSkill
 
     private void InitBeam()
     {
-		var localScale = base.transform.localScale;
-        _direction = localScale.x > 0f ? 1f : -1f;
+        _direction = base.transform.localScale.x > 0f ? 1f : -1f;
 
         // The start length is the three widths, so the middle scale begins at exactly 1.
         _length = _startWidth + _midWidth + _endWidth;
 
-        var right = startPoint.right;
-        var vector = right * _direction;
+        var vector = startPoint.right * _direction;
         endPoint.position = startPoint.position + (vector * _length);
 
 		var vector2 = _collider.size;
