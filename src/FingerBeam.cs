@@ -37,20 +37,20 @@ public class FingerBeam : BaseSkill
 
     private void UpdateBeamLength()
     {
-        var vector = startPoint.right * _direction;
+        var dirVector = startPoint.right * _direction;
 
 		_length = _length + moveSpeed * Time.deltaTime;
-		endPoint.position = startPoint.position + (vector * _length);
+		endPoint.position = startPoint.position + (dirVector * _length);
 
-        var vector2 = _collider.size;
-        vector2.x = _length;
+        var newSize = _collider.size;
+        newSize.x = _length;
 
-        _collider.size = vector2;
-        vector2.y = 0f;
-        vector2.x = vector2.x / 2f;
+        _collider.size = newSize;
+        newSize.y = 0f;
+        newSize.x = newSize.x / 2f;
 
         // A half-length x offset with zero y makes the box run from the origin to the beam's end.
-        _collider.offset = vector2;
+        _collider.offset = newSize;
 
         var localScale = midPoint.localScale;
         // The middle sprite stretches to fill the gap: with widths 10, 20, 10 and length 60, scale
@@ -93,20 +93,20 @@ public class FingerBeam : BaseSkill
         // The start length is the three widths, so the middle scale begins at exactly 1.
         _length = _startWidth + _midWidth + _endWidth;
 
-        var vector = startPoint.right * _direction;
-        endPoint.position = startPoint.position + (vector * _length);
+        var dirVector = startPoint.right * _direction;
+        endPoint.position = startPoint.position + (dirVector * _length);
 
-		var vector2 = _collider.size;
-        vector2.x = _length;
-        _collider.size = vector2;
+		var newSize = _collider.size;
+        newSize.x = _length;
+        _collider.size = newSize;
 
-        vector2.y = 0f;
-        vector2.x = vector2.x / 2f;
-        _collider.offset = vector2;
+        newSize.y = 0f;
+        newSize.x = newSize.x / 2f;
+        _collider.offset = newSize;
 
-        var localScale2 = midPoint.localScale;
-        localScale2.x = 1f;
-        midPoint.localScale = localScale2;
+        var midScale = midPoint.localScale;
+        midScale.x = 1f;
+        midPoint.localScale = midScale;
     }
 
     private void Update()
