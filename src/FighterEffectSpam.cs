@@ -203,11 +203,11 @@ public class FighterEffectSpam : MonoBehaviour
         // skipped.
         if (!prefabPool.prefabPools.ContainsKey(prefab.name))
         {
-            PrefabPool a = new PrefabPool(prefab);
-            a.preloadAmount = preloadAmount;
+            PrefabPool pool = new PrefabPool(prefab);
+            pool.preloadAmount = preloadAmount;
             // Despawned instances are kept for reuse rather than destroyed.
-            a.cullDespawned = false;
-            prefabPool.CreatePrefabPool(a);
+            pool.cullDespawned = false;
+            prefabPool.CreatePrefabPool(pool);
         }
     }
 

@@ -204,10 +204,10 @@ public class GameManager : SingletonMono<GameManager>
         // Ids stay distinct only while mode values lie in 0..3, giving four rows per difficulty.
         // For example, difficulty 1 and mode 2 give id 6.
         var id = d * 4 + m;
-        var mapConfig = ConfigDataManager.configGameMode.GetRecord(id);
+        var modeConfig = ConfigDataManager.configGameMode.GetRecord(id);
         if (gameMode != GameMode.SURVIVAL)
         {
-            return mapConfig.reward;
+            return modeConfig.reward;
         }
 
         // Survival pays by opponents counted. With reward 100, one gives 50 (integer halving), two
@@ -216,15 +216,15 @@ public class GameManager : SingletonMono<GameManager>
         var countFighted = listFightedCharacter.Count;
         if (countFighted > 2)
         {
-            amount = (2 * countFighted - 2) * mapConfig.reward;
+            amount = (2 * countFighted - 2) * modeConfig.reward;
         }
         else if (countFighted == 2)
         {
-            amount = mapConfig.reward * 2;
+            amount = modeConfig.reward * 2;
         }
         else if (countFighted == 1)
         {
-            amount = mapConfig.reward /2  ;
+            amount = modeConfig.reward /2  ;
         }
         return amount;
     }
