@@ -86,8 +86,8 @@ public partial class DialogManager : SingletonMono<DialogManager>
         }
         // Pooled instances are reused, so parent, scale and position are reset on every spawn.
         component.transform_.SetParent(base.gameObject.transform);
-        component.transform_.localScale = global::UnityEngine.Vector3.one;
-        component.transform_.localPosition = global::UnityEngine.Vector3.zero;
+        component.transform_.localScale = Vector3.one;
+        component.transform_.localPosition = Vector3.zero;
         component.dialogID = dialogID;
         // Setup runs before the walk-in so the view is filled first. Params are null when Show is
         // called without them.
@@ -126,8 +126,8 @@ public partial class DialogManager : SingletonMono<DialogManager>
         if (dialog != this.currentDialog)
         {
             Debug.LogError("[DialogManager] Hide wrong dialog!!!");
-            global::UnityEngine.Debug.LogError("Current dialog: " + ((!(this.currentDialog != null)) ? DialogIndex.None : this.currentDialog.dialogID));
-            global::UnityEngine.Debug.LogError("Hide dialog: " + dialog.dialogID);
+            Debug.LogError("Current dialog: " + ((this.currentDialog == null) ? DialogIndex.None : this.currentDialog.dialogID));
+            Debug.LogError("Hide dialog: " + dialog.dialogID);
             return;
         }
         // The coroutine body runs immediately, so WalkOut is called on this dialog before it is
@@ -138,7 +138,7 @@ public partial class DialogManager : SingletonMono<DialogManager>
         {
             this.dialogManagerSpawnpool.Despawn(dialog.gameObject.transform);
         }
-        global::UnityEngine.Resources.UnloadUnusedAssets();
+        Resources.UnloadUnusedAssets();
         // currentDialog is still the dialog being hidden here, so these are its own textures. Null
         // entries are skipped.
         if (this.currentDialog != null)
@@ -147,10 +147,10 @@ public partial class DialogManager : SingletonMono<DialogManager>
             {
                 if (this.currentDialog.texturesUnloadWhenDestroy[i] != null)
                 {
-                    global::UnityEngine.Resources.UnloadAsset(this.currentDialog.texturesUnloadWhenDestroy[i]);
+                    Resources.UnloadAsset(this.currentDialog.texturesUnloadWhenDestroy[i]);
                 }
             }
-            global::UnityEngine.Resources.UnloadUnusedAssets();
+            Resources.UnloadUnusedAssets();
         }
         if (this.activeDialogs.Count > 0)
         {
