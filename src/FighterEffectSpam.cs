@@ -49,7 +49,7 @@ public class FighterEffectSpam : MonoBehaviour
     }
     public void ActiveSuperAuraFX()
     {
-        var fx = Instantiate(this.superAuraFx.prefab.gameObject) as GameObject;
+        var fx = Instantiate(this.superAuraFx.prefab.gameObject);
         // Called only to move hitEffectPoint; the position and rotation read below depend on it
         // running first.
         CalculatorSpawnPosition(superAuraFx.offset);
