@@ -46,9 +46,9 @@ public class KiBlast : BaseSkill
         CheckCollision(dirVector);
         cachedTransform.position += dirVector;
     }
-    private void CheckCollision(Vector2 _newDistance)
+    private void CheckCollision(Vector2 step)
     {
-        RaycastHit2D hit = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, _newDistance.magnitude, targetMask);
+        RaycastHit2D hit = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, step.magnitude, targetMask);
         if (hit)
         {
             hasSendHitFx = true;
