@@ -49,7 +49,7 @@ public class FighterEffectSpam : MonoBehaviour
     }
     public void ActiveSuperAuraFX()
     {
-        var fx = Instantiate(this.superAuraFx.prefab.gameObject) as GameObject;
+        var fx = Instantiate(this.superAuraFx.prefab.gameObject);
         // Called only to move hitEffectPoint; the position and rotation read below depend on it
         // running first.
         CalculatorSpawnPosition(superAuraFx.offset);
@@ -203,11 +203,11 @@ public class FighterEffectSpam : MonoBehaviour
         // skipped.
         if (!prefabPool.prefabPools.ContainsKey(prefab.name))
         {
-            PrefabPool a = new PrefabPool(prefab);
-            a.preloadAmount = preloadAmount;
+            PrefabPool pool = new PrefabPool(prefab);
+            pool.preloadAmount = preloadAmount;
             // Despawned instances are kept for reuse rather than destroyed.
-            a.cullDespawned = false;
-            prefabPool.CreatePrefabPool(a);
+            pool.cullDespawned = false;
+            prefabPool.CreatePrefabPool(pool);
         }
     }
 

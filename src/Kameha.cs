@@ -10,7 +10,7 @@ public class Kameha : BaseSkill
 {
     public float moveSpeed = 1f;
     private float direction = 1f;
-    private Transform owner_transform;
+    private Transform cachedTransform;
     public float height;
     public Transform startPoint;
     public Transform midPoint;
@@ -40,7 +40,7 @@ public class Kameha : BaseSkill
 
     private void Start()
     {
-        owner_transform = transform;
+        cachedTransform = transform;
     }
 
     public override void StartSkill(BaseCharacter _owner)
@@ -78,7 +78,6 @@ public class Kameha : BaseSkill
         // Example: own push 3, opposing push 5, deltaTime 0.02 gives a change of -0.04, so the
         // beam shrinks.
         currentLenght += (currentPushSpeed - opponentPushSpeed) * Time.deltaTime;
-        Vector3 endTemp = endPoint.position;
         endPoint.position = startPoint.position + dirVector * (currentLenght - 1f);
         Vector2 newSize = beamCollider.size;
         newSize.x = currentLenght;
@@ -115,7 +114,6 @@ public class Kameha : BaseSkill
         // The facing comes from the sign of the horizontal scale.
         direction = transform.localScale.x > 0 ? 1 : -1;
         currentLenght = startSize + endSize;
-        Vector3 endTemp = endPoint.position;
         endPoint.position = startPoint.position + startPoint.right * direction * currentLenght;
         Vector2 newSize = beamCollider.size;
         newSize.x = currentLenght;
@@ -149,17 +147,17 @@ public class Kameha : BaseSkill
     }
     private void CheckCollision()
     {
-        Vector3 midPoint = (startPoint.position + endPoint.position) / 2;
+        Vector3 center = (startPoint.position + endPoint.position) / 2;
         float distance = Vector3.Distance(startPoint.position, endPoint.position);
         Vector2 newSize = new Vector2(distance, height);
         // A zero direction and zero distance make this an overlap test over the current beam span.
-        RaycastHit2D[] hits = Physics2D.BoxCastAll(midPoint, newSize, startPoint.eulerAngles.z, Vector2.zero, 0, targetMask);
+        RaycastHit2D[] hits = Physics2D.BoxCastAll(center, newSize, startPoint.eulerAngles.z, Vector2.zero, 0, targetMask);
         int length = hits.Length;
         if (length > 0)
         {
             for (int i = 0; i < length; i++)
             {
-                if (hits[i].transform.Equals(owner_transform))
+                if (hits[i].transform.Equals(cachedTransform))
                 {
                     continue;
                 }
@@ -201,8 +199,8 @@ public class Kameha : BaseSkill
                         }
                     }
                 }
-                HitboxArea health = hits[i].collider.GetComponent<HitboxArea>();
-                if (health != null)
+                HitboxArea hitbox = hits[i].collider.GetComponent<HitboxArea>();
+                if (hitbox != null)
                 {
                     //normal attack
                     if (hitCount < 5)
@@ -211,7 +209,7 @@ public class Kameha : BaseSkill
                         {
                             hitCount++;
                             lastHitTime = Time.time;
-                            health.parent.OnGetHit(ulLoopHitData, hits[i].point);
+                            hitbox.parent.OnGetHit(ulLoopHitData, hits[i].point);
                             Transform hitFx = owner.effectSpam.SpawnPrefab(ulLoopHitData.hitFx);
                             hitFx.position = hits[i].point;
                         }
@@ -219,7 +217,7 @@ public class Kameha : BaseSkill
                     else
                     {
                         isImpacted = true;
-                        health.parent.OnGetHit(ulEndHitData, hits[i].point);
+                        hitbox.parent.OnGetHit(ulEndHitData, hits[i].point);
                         Transform hitFx = owner.effectSpam.SpawnPrefab(ulEndHitData.hitFx);
                         hitFx.position = hits[i].point;
                         SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, false, false);
@@ -246,7 +244,7 @@ public class Kameha : BaseSkill
         {
             for (int i = 0; i < length; i++)
             {
-                if (hits[i].transform.Equals(owner_transform))
+                if (hits[i].transform.Equals(cachedTransform))
                 {
                     continue;
                 }
@@ -262,8 +260,8 @@ public class Kameha : BaseSkill
                 }
 
                 //normal attack
-                HitboxArea health = hits[i].collider.GetComponent<HitboxArea>();
-                if (health != null)
+                HitboxArea hitbox = hits[i].collider.GetComponent<HitboxArea>();
+                if (hitbox != null)
                 {
                     return true;
                 }
