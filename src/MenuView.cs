@@ -254,7 +254,7 @@ public partial class MenuView : View
 
 		// The dialog is found by offset from BuyFighterPack1Dialog, so index 0 opens pack 1 and
 		// the DialogIndex entries must stay in this order.
-		DialogManager.Show((DialogIndex)(DialogIndex.BuyFighterPack1Dialog + index));
+		DialogManager.Show(DialogIndex.BuyFighterPack1Dialog + index);
 	}
 
 	public void OnDailyMission()

@@ -124,7 +124,7 @@ public class PlayerControl : BaseCharacter
         counterState.LoadData();
         normalMoveState.LoadData();
         ultimateMoveState.LoadData();
-        int numHitData = (int)currentPowerData.hitDataList.Length;
+        int numHitData = currentPowerData.hitDataList.Length;
         for (int i = 0; i < numHitData; i++)
         {
             if (currentPowerData.hitDataList[i].hitFx != null)
