@@ -59,8 +59,7 @@ public partial class MenuView : View
         SingletonMono<DataManager>.I.CheckResetNewDay();
 		LoadCasinoCountdownTime();
 		LoadStarterPackTime();
-		bool b = OBJ_DAILY_TASK_PANEL.CheckDailyTask();
-		OBJ_DAILY_TASK_NOTE.SetActive(b);
+		OBJ_DAILY_TASK_NOTE.SetActive(OBJ_DAILY_TASK_PANEL.CheckDailyTask());
 		isToggleDailyMissionPanel = false;
 
         // Promo selection runs only on even setup counts (the 1st, 3rd, 5th... setup), since the
@@ -104,32 +103,25 @@ public partial class MenuView : View
             switch (promoPack)
             {
                 case "com.dragon.starterpack":
-                    BuyStarterPackDialogParams dialogParams = new BuyStarterPackDialogParams();
-                    DialogManager.Show(DialogIndex.BuyStarterPackDialog, dialogParams);
+                    DialogManager.Show(DialogIndex.BuyStarterPackDialog, new BuyStarterPackDialogParams());
                     break;
                 case "com.dragon.fighter_pack.1":
-                    DialogParams pack1Params = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPack1Dialog, pack1Params);
+                    DialogManager.Show(DialogIndex.BuyFighterPack1Dialog, new DialogParams());
                     break;
                 case "com.dragon.fighter_pack.2":
-                    DialogParams pack2Params = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPack2Dialog, pack2Params);
+                    DialogManager.Show(DialogIndex.BuyFighterPack2Dialog, new DialogParams());
                     break;
                 case "com.dragon.fighter_pack.3":
-                    DialogParams pack3Params = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPack3Dialog, pack3Params);
+                    DialogManager.Show(DialogIndex.BuyFighterPack3Dialog, new DialogParams());
                     break;
                 case "com.dragon.fighter_pack.4":
-                    DialogParams pack4Params = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPack4Dialog, pack4Params);
+                    DialogManager.Show(DialogIndex.BuyFighterPack4Dialog, new DialogParams());
                     break;
                 case "com.dragon.fighter_pack.50":
-                    DialogParams pack50Params = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPack50Dialog, pack50Params);
+                    DialogManager.Show(DialogIndex.BuyFighterPack50Dialog, new DialogParams());
                     break;
                 case "com.dragon.fighter_pack.all":
-                    DialogParams packAllParams = new DialogParams();
-                    DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, packAllParams);
+                    DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, new DialogParams());
                     break;
             }
         }
@@ -138,8 +130,7 @@ public partial class MenuView : View
     IEnumerator LoadStarterPackDialog()
     {
         yield return new WaitForSeconds(1f);
-        BuyStarterPackDialogParams dialogParams = new BuyStarterPackDialogParams();
-        DialogManager.Show(DialogIndex.BuyStarterPackDialog, dialogParams);
+        DialogManager.Show(DialogIndex.BuyStarterPackDialog, new BuyStarterPackDialogParams());
     }
  
     IEnumerator LoadBuyComboPacks()
@@ -239,8 +230,7 @@ public partial class MenuView : View
 	public void OnStarterPack()
 	{
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
-		BuyStarterPackDialogParams dialogParams = new BuyStarterPackDialogParams();
-		DialogManager.Show(DialogIndex.BuyStarterPackDialog, dialogParams);
+		DialogManager.Show(DialogIndex.BuyStarterPackDialog, new BuyStarterPackDialogParams());
 	}
 
 	public void OnFighterPack(int index)

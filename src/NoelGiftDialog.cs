@@ -34,11 +34,10 @@ public class NoelGiftDialog : BaseDialog
   /// </summary>
   private IEnumerator IEUpdateTime()
   {
-    int cooldown = 0;
     while (true)
     {
       yield return new WaitForSeconds(1.0f);
-      cooldown = (int)Singleton<NoelGiftManager>.I.GetRemainTime();
+      int cooldown = (int)Singleton<NoelGiftManager>.I.GetRemainTime();
       
       // Once ready, swaps OK for Claim and stops the coroutine.
       if (cooldown <= 0)
