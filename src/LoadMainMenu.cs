@@ -12,11 +12,11 @@ public class LoadMainMenu : MonoBehaviour {
 
 	IEnumerator LoadAsyncScene(int _index) {
 		var async = SceneManager.LoadSceneAsync (_index);
-		int i = 0;
+		int percent = 0;
 		// Progress is cut to a whole percent, e.g. 0.456 shows 45%; the loop ends at 100.
-		while (i < 100) {
-			i = (int)(async.progress * 100f);
-			progressTx.text = string.Format ("{0}%", i);
+		while (percent < 100) {
+			percent = (int)(async.progress * 100f);
+			progressTx.text = string.Format ("{0}%", percent);
 			yield return null;
 		}
 	}
@@ -28,12 +28,12 @@ public class LoadMainMenu : MonoBehaviour {
 		});
 	}
 
-	public void ShowBackground(int _insceneIndex) {
+	public void ShowBackground(int _sceneIndex) {
         gameObject.SetActive(true);
 		LoadingImage.DOFade (1f, 0.3f);
         canv.DOFade(1f, 0.3f).OnComplete(() => {
 			// No callback here. The overlay stays until HideBackground is called.
-			StartCoroutine ("LoadAsyncScene", _insceneIndex);
+			StartCoroutine ("LoadAsyncScene", _sceneIndex);
         });
     }
 }

@@ -5,9 +5,9 @@ public class MenuIcon : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        float k = (float)Screen.width / Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         Vector3 pos = this.transform.localPosition;
-        pos.x = k * 125;
+        pos.x = aspect * 125;
         this.transform.localPosition = pos;
     }
 }

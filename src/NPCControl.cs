@@ -62,7 +62,7 @@ public class NpcControl : BaseCharacter
         InitState();
     }
 
-    private void InitJobs()
+    private void LoadPower()
     {
         idleState.LoadData();
         moveState.LoadData();
@@ -92,11 +92,11 @@ public class NpcControl : BaseCharacter
         effectTransform = _trans.Find("BODY");
         // Empty child of BODY used as an anchor. CalculatorSpawnPosition moves it to turn a
         // BODY-relative offset into a world position that follows BODY's flip.
-        GameObject _model = new GameObject();
-        _model.transform.SetParent(effectTransform);
-        _model.transform.localPosition = Vector3.zero;
-        _model.transform.localScale = Vector3.one;
-        spawnTransform = _model.transform;
+        GameObject spawnAnchor = new GameObject();
+        spawnAnchor.transform.SetParent(effectTransform);
+        spawnAnchor.transform.localPosition = Vector3.zero;
+        spawnAnchor.transform.localScale = Vector3.one;
+        spawnTransform = spawnAnchor.transform;
         effectSpam = GetComponent<FighterEffectSpam>();
         effectSpam.Init();
         audioHandle = GetComponent<AudioHandle>();
@@ -140,7 +140,7 @@ public class NpcControl : BaseCharacter
             maxHP = currentPowerData.maxHP;
             HP = HP + (maxHP - previousPowerData.maxHP);
             comboCount = currentPowerData.def;
-            InitJobs();
+            LoadPower();
             audioHandle.LoadAudio(currentPowerData.soundData);
         }
         else
@@ -255,7 +255,7 @@ public class NpcControl : BaseCharacter
     {
         idleState = new NPCIdleState(this);
         moveState = new NPCMoveState(this);
-        // Only indices 0 to 3 are filled, matching the four combo steps loaded in InitJobs.
+        // Only indices 0 to 3 are filled, matching the four combo steps loaded in LoadPower.
         atkComboState = new NPCAtkComboState[6];
         for (int i = 0; i < 4; i++)
         {
@@ -273,7 +273,7 @@ public class NpcControl : BaseCharacter
         deadState = new NPCDeadState(this);
         winState = new NPCWinState(this);
 
-        // All states must exist first, because LoadLevelPower calls InitJobs, which loads data
+        // All states must exist first, because LoadLevelPower calls LoadPower, which loads data
         // into them.
         LoadLevelPower();
         // NullState gives the first ChangeState, called from StartFight, a state to exit.
@@ -466,7 +466,7 @@ public class NpcControl : BaseCharacter
         maxHP = currentPowerData.maxHP;
         HP = maxHP;
         comboCount = currentPowerData.def;
-        InitJobs();
+        LoadPower();
     }
 
     public Vector3 GetOpDirection()

@@ -347,8 +347,8 @@ public class PlayerControl : BaseCharacter
             audioHandle.PlaySound(_hitData.hitSound);
             if (stateID == StateID.AtkComboStateID)
             {
-                AtkReloadParam param2 = new AtkReloadParam(true, false);
-                currentState.ReloadState(param2);
+                AtkReloadParam param = new AtkReloadParam(true, false);
+                currentState.ReloadState(param);
             }
         }
         // A SUPER_ATK_PUSH hit always reloads the current state, whichever branch ran above.

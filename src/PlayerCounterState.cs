@@ -88,8 +88,8 @@ public class PlayerCounterState : BasicState
         {
             if(_runStateTime < stateData.moveTime)
             {
-                Vector2 _velocity = _counterDirection * _counterSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(_velocity);
+                Vector2 moveVector = _counterDirection * _counterSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(moveVector);
                 // Applied once per frame, so the decay depends on frame count. With friction 0.9,
                 // ten frames leave about 0.35 of the start speed.
                 _counterSpeed *= stateData.friction;
