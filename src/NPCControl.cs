@@ -107,7 +107,7 @@ public class NpcControl : BaseCharacter
         effectTransform.Find("SPRITE").transform.localScale = new Vector3(15, 15, 1);
         Vector3 bScale = effectTransform.localScale;
         // Keeps only the sign of the x and y scale, so (-2.5, 3, 1) becomes (-1, 1, 1).
-        effectTransform.localScale = new Vector3(bScale.x / Mathf.Abs(bScale.x)*  1, bScale.y / Mathf.Abs(bScale.y) * 1, bScale.z);
+        effectTransform.localScale = new Vector3(bScale.x / Mathf.Abs(bScale.x), bScale.y / Mathf.Abs(bScale.y), bScale.z);
     }
 
     public override void OnWin()

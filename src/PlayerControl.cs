@@ -144,7 +144,7 @@ public class PlayerControl : BaseCharacter
         moveSpeed = currentPowerData.maxKI;
         // KI starts at half of maxKI unless BoostKi is set. For example, maxKI 100 gives 50, or
         // 100 with the boost.
-        KI = SingletonMono<GameManager>.I.BoostKi ? moveSpeed / 1f : moveSpeed / 2f;
+        KI = SingletonMono<GameManager>.I.BoostKi ? moveSpeed : moveSpeed / 2f;
         // BoostHp scales max HP by 1.5 and truncates, so 1000 becomes 1500.
         maxHP = (int)(currentPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
         HP = maxHP;
@@ -235,7 +235,7 @@ public class PlayerControl : BaseCharacter
         Vector3 localScl = effectTransform.localScale;
         // Resets each axis of the x and y scale to ±1 but keeps its sign, so (-2, 3, 1) becomes
         // (-1, 1, 1).
-        effectTransform.localScale = new Vector3(localScl.x / Mathf.Abs(localScl.x) * 1f, localScl.y / Mathf.Abs(localScl.y) * 1f, localScl.z);
+        effectTransform.localScale = new Vector3(localScl.x / Mathf.Abs(localScl.x), localScl.y / Mathf.Abs(localScl.y), localScl.z);
     }
 
     public override void OnWin()
