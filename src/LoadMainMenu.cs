@@ -11,11 +11,11 @@ public class LoadMainMenu : MonoBehaviour {
 	public Image LoadingImage;
 
 	IEnumerator LoadAsyncScene(int _index) {
-		var async = SceneManager.LoadSceneAsync (_index);
+		var operation = SceneManager.LoadSceneAsync (_index);
 		int percent = 0;
 		// Progress is cut to a whole percent, e.g. 0.456 shows 45%; the loop ends at 100.
 		while (percent < 100) {
-			percent = (int)(async.progress * 100f);
+			percent = (int)(operation.progress * 100f);
 			progressTx.text = string.Format ("{0}%", percent);
 			yield return null;
 		}
