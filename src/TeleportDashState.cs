@@ -41,13 +41,13 @@ public class NPCDashState : BasicState {
                 if (_runStateTime > stateData.waitTime)
                 {
                     // Change destination
-                    Vector3 step = _parent._oppenent._trans.position;
-                    Vector2 dashOffset = _parent.moveHandler.CalDashPosition(step);
+                    Vector3 destination = _parent._oppenent._trans.position;
+                    Vector2 dashOffset = _parent.moveHandler.CalDashPosition(destination);
 
-                    step.x += dashOffset.x;
-                    step.y += dashOffset.y;
+                    destination.x += dashOffset.x;
+                    destination.y += dashOffset.y;
 
-                    _parent._trans.position = step;
+                    _parent._trans.position = destination;
 
                     // Re-face after the jump, since the fighter may now be on the other side.
                     _parent.UpdateFacingEnemy();
