@@ -184,8 +184,7 @@ public class RewardView : View
     }
     else
     {
-      int reward = zenieReward + bonus;
-      SingletonMono<DataManager>.I.AddZeni(reward);
+      SingletonMono<DataManager>.I.AddZeni(zenieReward + bonus);
 
       SingletonMono<GameManager>.I.ClearToMenu();
       SingletonMono<InGameManager>.I.ChangeScene();

@@ -48,9 +48,7 @@ public class NPCSuperMoveState : BasicState {
         // Movement stops once the opponent is hit or moveTime has passed.
         if (!_isHitOP && _runStateTime < stateData.moveTime)
         {
-            var temp = _atkDirection * _pushSpeed * Time.deltaTime;
-
-            _parent.moveHandler.moveATK(temp);
+            _parent.moveHandler.moveATK(_atkDirection * _pushSpeed * Time.deltaTime);
 
             if (_pushSpeed > 0)
             {

@@ -17,9 +17,8 @@ public class UI2DManager : SingletonMono<UI2DManager> {
     /// Only the matching panel stays active; an index past the array hides all.
     /// </summary>
     public void ShowUI(UI2D ui) {
-        var l = UIList.Length;
         int index = (int)ui;
-        for (int i = 0; i < l; i++)
+        for (int i = 0; i < UIList.Length; i++)
             UIList[i].SetActive(i == index);
 	}
 }
