@@ -16,12 +16,12 @@ public class SelectModeView : View
     /// </summary>
     GameMode mode = GameMode.VERSUS;
     GameDifficult difficult;
-    static Color color = new Color(241.0f / 255.0f, 1.0f, 0.0f);
+    static Color selectedColor = new Color(241.0f / 255.0f, 1.0f, 0.0f);
     public override void Setup(ViewParams viewParams)
     {
         LBL_ZENI.text = SingletonMono<DataManager>.I.zeni.ToString();
         difficult = SingletonMono<DataManager>.I.saveData.gameDifficult;
-        Utils();
+        UpdateModeInfo();
     }
 
     public override bool PreWalkIn()
@@ -46,16 +46,16 @@ public class SelectModeView : View
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
         this.mode = (GameMode)mode;
-        Utils();
+        UpdateModeInfo();
     }
 
-    void Utils()
+    void UpdateModeInfo()
     {
-        int idModeName = (int)mode;
-        int idDifficult = (int)difficult;
+        int modeIndex = (int)mode;
+        int difficultIndex = (int)difficult;
         // The config table holds four modes per difficulty, so the record id is difficulty × 4 +
         // mode. For example, difficulty index 2 with mode index 1 gives record 9.
-        int id = idDifficult * 4 + idModeName;
+        int id = difficultIndex * 4 + modeIndex;
         ConfigGameModeRecord record = ConfigDataManager.configGameMode.GetRecord(id);
         LBL_MODE_NAME.text = string.Format("{0} 模式", record.name);
         LBL_RULE.text = record.rule;
@@ -75,7 +75,7 @@ public class SelectModeView : View
         }
         // The buttons are indexed by GameMode value, so their order must match the enum or the
         // wrong button is highlighted.
-        BTN_MODES[(int)mode].image.color = color;
+        BTN_MODES[(int)mode].image.color = selectedColor;
     }
 
 	public void OnDifficultChange()
@@ -95,7 +95,7 @@ public class SelectModeView : View
         // Saved at once so the next Setup reads this difficulty back from saveData.
         SingletonMono<DataManager>.I.saveData.gameDifficult = difficult;
         SingletonMono<DataManager>.I.SaveGameData();
-        Utils();
+        UpdateModeInfo();
     }
 
     public void OnGo()
