@@ -10,7 +10,7 @@ public class RewardView : View
   /// alternates 3, 1, 3, 1 results.
   /// </summary>
   private int showAdsCooldown = 2;
-  private int showAdsCooldown2 = 1;
+  private int showAdsInterval = 1;
 
   public Text LBL_TITLE;
   public Text LBL_ZENIE;
@@ -143,11 +143,11 @@ public class RewardView : View
       {
         if (SingletonMono<AdsManager>.I.ShowInterstitial())
         {
-          if (showAdsCooldown2 == 1)
-            showAdsCooldown2 = 3;
+          if (showAdsInterval == 1)
+            showAdsInterval = 3;
           else
-            showAdsCooldown2 = 1;
-          showAdsCooldown = showAdsCooldown2;
+            showAdsInterval = 1;
+          showAdsCooldown = showAdsInterval;
         }
       }
     }

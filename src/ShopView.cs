@@ -173,12 +173,12 @@ public class ShopView : View
 				// This copy is captured by the button closures, so each one keeps its own record
 				// index.
 				int fighterIndex = i;
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(shopItem);
+				GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(shopItem);
 				// SetParent keeps the world transform by default, which can change the scale, so
 				// it is reset to 1 here.
-				gameObject.transform.SetParent(itemListRoot);
-				gameObject.transform.localScale = Vector3.one;
-				ShopItem component = gameObject.GetComponent<ShopItem>();
+				itemObject.transform.SetParent(itemListRoot);
+				itemObject.transform.localScale = Vector3.one;
+				ShopItem component = itemObject.GetComponent<ShopItem>();
 				component.IMG_FIGHTER.Skeleton.SetSkin(fighterDataList[i].skin_name);
 				component.IMG_FIGHTER.Skeleton.SetSlotsToSetupPose();
 				// The int overload of Random.Range excludes the upper bound, so the animation is

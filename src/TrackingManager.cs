@@ -27,9 +27,9 @@ public class TrackingManager : SingletonMono<TrackingManager> {
     /// Wraps a single key/value pair for the dictionary overload.
     /// </summary>
     public void TrackEvent(string eventName, string Key, string value) {
-        Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic[Key] = value;
-        TrackEvent(eventName, dic);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters[Key] = value;
+        TrackEvent(eventName, parameters);
     }
 
     public void TrackEvent(string eventName, Dictionary<string, object> parameters) {
