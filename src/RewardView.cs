@@ -10,7 +10,7 @@ public class RewardView : View
   /// alternates 3, 1, 3, 1 results.
   /// </summary>
   private int showAdsCooldown = 2;
-  private int showAdsCooldown2 = 1;
+  private int showAdsInterval = 1;
 
   public Text LBL_TITLE;
   public Text LBL_ZENIE;
@@ -143,11 +143,11 @@ public class RewardView : View
       {
         if (SingletonMono<AdsManager>.I.ShowInterstitial())
         {
-          if (showAdsCooldown2 == 1)
-            showAdsCooldown2 = 3;
+          if (showAdsInterval == 1)
+            showAdsInterval = 3;
           else
-            showAdsCooldown2 = 1;
-          showAdsCooldown = showAdsCooldown2;
+            showAdsInterval = 1;
+          showAdsCooldown = showAdsInterval;
         }
       }
     }
@@ -184,8 +184,7 @@ public class RewardView : View
     }
     else
     {
-      int reward = zenieReward + bonus;
-      SingletonMono<DataManager>.I.AddZeni(reward);
+      SingletonMono<DataManager>.I.AddZeni(zenieReward + bonus);
 
       SingletonMono<GameManager>.I.ClearToMenu();
       SingletonMono<InGameManager>.I.ChangeScene();
