@@ -149,7 +149,7 @@ public class BaseCharacter : MonoBehaviour
     }
 
 
-    protected float moveSpeed;
+    protected float maxKi;
     private float ki;
     public float KI
     {
@@ -165,7 +165,7 @@ public class BaseCharacter : MonoBehaviour
         }
     }
 
-    protected int comboCount;
+    protected int defense;
     #endregion
     #region [virtual method]
 

@@ -135,11 +135,11 @@ public class NpcControl : BaseCharacter
             // level's.
             if (!previousPowerData.animatorController.Equals(currentPowerData.animatorController))
                 ChangeSkin(currentPowerData.animatorController);
-            moveSpeed = currentPowerData.maxKI;
+            maxKi = currentPowerData.maxKI;
             KI = KI;
             maxHP = currentPowerData.maxHP;
             HP = HP + (maxHP - previousPowerData.maxHP);
-            comboCount = currentPowerData.def;
+            defense = currentPowerData.def;
             LoadPower();
             audioHandle.LoadAudio(currentPowerData.soundData);
         }
@@ -443,8 +443,8 @@ public class NpcControl : BaseCharacter
 
     public bool IsMaxKi()
     {
-        // Exact equality against moveSpeed, which holds maxKI.
-        return KI == moveSpeed;
+        // Exact equality against maxKi.
+        return KI == maxKi;
     }
 
     public override void OnPause()
@@ -460,12 +460,12 @@ public class NpcControl : BaseCharacter
     public void LoadLevelPower()
     {
         ChangeSkin(currentPowerData.animatorController);
-        moveSpeed = currentPowerData.maxKI;
+        maxKi = currentPowerData.maxKI;
         // A freshly loaded level starts with half of maxKI and full HP.
-        KI = moveSpeed / 2f;
+        KI = maxKi / 2f;
         maxHP = currentPowerData.maxHP;
         HP = maxHP;
-        comboCount = currentPowerData.def;
+        defense = currentPowerData.def;
         LoadPower();
     }
 

@@ -140,11 +140,11 @@ public class PlayerControl : BaseCharacter
     public void LoadLevelPower()
     {
         SkinChange(currentPowerData.animatorController);
-        // moveSpeed holds the level's maxKI, and KI is derived from it.
-        moveSpeed = currentPowerData.maxKI;
+        // KI is derived from the level's maxKI.
+        maxKi = currentPowerData.maxKI;
         // KI starts at half of maxKI unless BoostKi is set. For example, maxKI 100 gives 50, or
         // 100 with the boost.
-        KI = SingletonMono<GameManager>.I.BoostKi ? moveSpeed : moveSpeed / 2f;
+        KI = SingletonMono<GameManager>.I.BoostKi ? maxKi : maxKi / 2f;
         // BoostHp scales max HP by 1.5 and truncates, so 1000 becomes 1500.
         maxHP = (int)(currentPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
         HP = maxHP;
@@ -154,7 +154,7 @@ public class PlayerControl : BaseCharacter
             // becomes 800.
             HP = SingletonMono<GameManager>.I.currentHP * (SingletonMono<GameManager>.I.BoostHp ? 2 : 1);
         }
-        comboCount = currentPowerData.def;
+        defense = currentPowerData.def;
         LoadPower();
     }
 
@@ -172,12 +172,12 @@ public class PlayerControl : BaseCharacter
             {
                 SkinChange(currentPowerData.animatorController);
             }
-            moveSpeed = currentPowerData.maxKI;
+            maxKi = currentPowerData.maxKI;
             maxHP = (int)(currentPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
             // Adds only the gain in boosted max HP, so damage already taken is kept. For example,
             // 1000 to 1200 with the boost adds 1800 - 1500 = 300.
             HP += maxHP - (int)(previousPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
-            comboCount = currentPowerData.def;
+            defense = currentPowerData.def;
             LoadPower();
             audioHandle.LoadAudio(currentPowerData.soundData);
         }
