@@ -55,7 +55,7 @@ public abstract class BasicState
 
     virtual public void ReloadState(ReloadStateParam reloadData = null) { }
 
-    virtual public void ExcuseState() { }
+    virtual public void ExecuteState() { }
 
     virtual public void EnterState() { }
 

@@ -34,7 +34,7 @@ public class NPCBlockState : BasicState
             _parent.audioHandle.PlaySound(SoundIndex.JUMP);
             _parent.animator.Play("Block");
         }
-        public override void ExcuseState()
+        public override void ExecuteState()
         {
             // Counts down in seconds each frame.
             blockTime -= Time.deltaTime;

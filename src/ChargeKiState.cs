@@ -39,7 +39,7 @@ public class NPCChargeEnergyState : BasicState {
             }
         }
 
-        public override void ExcuseState()
+        public override void ExecuteState()
         {
             // isActiveCharge latches true once the wait is over, so the shake, animation and aura
             // start once; then KI rises by recoverySpd a second up to maxKI.

@@ -48,7 +48,7 @@ public class NPCAtkComboState : BasicState
             _parent.audioHandle.PlaySound(stateData.atkSound);
         }
 
-        public override void ExcuseState()
+        public override void ExecuteState()
         {
             // The lunge stops moving once it has hit the opponent or a block.
             if (!_isHitOP && !_isHitBlock)

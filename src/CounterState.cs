@@ -92,7 +92,7 @@ public class NPCCounterState : BasicState {
     }
 
     //------------------------------------------------------------------
-    override public void ExcuseState() {
+    override public void ExecuteState() {
         if (counterActive) {
             // Entries in ascending timeCreate order, each spawned once.
             int projectileCount = stateData.projectile.Length;

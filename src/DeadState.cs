@@ -28,7 +28,7 @@ public class NPCDeadState : BasicState {
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Gravity accumulates only while airborne.
         if (!_parent.moveHandler.isGrounded)

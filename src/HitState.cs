@@ -44,7 +44,7 @@ public class NPCHitHardState : BasicState {
         _runStateTime = 0;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (_runStateTime < hitData.moveTime)
         {

@@ -9,7 +9,7 @@ public class NPCIdleState : BasicState {
     public NPCIdleState(NpcControl fighter) { _stateID = StateID.IdleStateID; _parent = fighter; }
 
     //--------------------------------------------------
-    override public void ExcuseState() {
+    override public void ExecuteState() {
         // Runs on every update, so the idle pose keeps turning toward a moving enemy.
         _parent.UpdateFacingEnemy();
     }

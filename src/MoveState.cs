@@ -91,7 +91,7 @@ public class NPCMoveState : BasicState {
             }
         }
 
-        public override void ExcuseState()
+        public override void ExecuteState()
         {
             // Mathf.Lerp clamps t to 1, so a large factor snaps straight to the target. Factor 10
             // at 60 fps closes about 17% of the gap per frame.

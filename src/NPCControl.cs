@@ -193,7 +193,7 @@ public class NpcControl : BaseCharacter
     /// </summary>
     private void Update()
     {
-        currentState.ExcuseState();
+        currentState.ExecuteState();
         currentState.CheckNextState();
         aiControl.ResetAlertData();
     }

@@ -75,7 +75,7 @@ public class NPCNormalMoveState : BasicState {
         isLeftHand = !isLeftHand;
     }
 
-    override public void ExcuseState() {
+    override public void ExecuteState() {
         _runStateTime += Time.deltaTime;
         if (_runStateTime > stateData.particleFx.timeCreate && !isSpawnParticle) {
             SpawnParticleFX();

@@ -9,7 +9,7 @@ public abstract class NpcState {
     public virtual void CheckNextState() { }
     public virtual void LoadData() { }
     public virtual void ReloadState(ReloadStateParam reloadData = null) { }
-    public virtual void ExcuseState() { }
+    public virtual void ExecuteState() { }
     public virtual void EnterState() { }
     public virtual void ExitState() { }
     public virtual bool CanEnterState() { return true; }

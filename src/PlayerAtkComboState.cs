@@ -95,7 +95,7 @@ public class PlayerAtkComboState : BasicState
     }
 
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // The lunge stops on a landed hit, on a block, or at moveTime. Friction lowers the speed
         // per second until it is no longer positive.

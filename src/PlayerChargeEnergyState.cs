@@ -44,7 +44,7 @@ public class PlayerChargeEnergyState : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(isMaxKi == false)
         {

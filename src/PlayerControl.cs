@@ -204,7 +204,7 @@ public class PlayerControl : BaseCharacter
             return;
         }
         inputCtr.UpdateInput();
-        currentState.ExcuseState();
+        currentState.ExecuteState();
         currentState.CheckNextState();
     }
 

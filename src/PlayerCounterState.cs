@@ -58,7 +58,7 @@ public class PlayerCounterState : BasicState
         _parent.ForceFacingEnemy();
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(counterActive)
         {

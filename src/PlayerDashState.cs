@@ -32,7 +32,7 @@ public class PlayerDashState : BasicState
         _parent.KI -= stateData.kiCost;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(isAtk == false && _runStateTime > stateData.waitTime)
         {

@@ -42,7 +42,7 @@ public class PlayerDeadState : BasicState
         
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(_parent.moveHandler.isGrounded == false)
         {

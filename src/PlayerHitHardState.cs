@@ -51,7 +51,7 @@ public class PlayerHitHardState : BasicState
         _runStateTime = 0;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(_runStateTime < hitData.moveTime)
         {

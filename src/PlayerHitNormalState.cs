@@ -22,7 +22,7 @@ public class PlayerHitNormalState : BasicState
         _parent = fighter;
     }
     
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(_runStateTime < hitData.moveTime)
         {

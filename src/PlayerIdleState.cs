@@ -20,7 +20,7 @@ public class PlayerIdleState : BasicState
         _parent.animator.Play("idle_3_1");
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Facing follows the enemy every frame while idle.
         _parent.UpdateFacingEnemy();

@@ -32,7 +32,7 @@ public class PlayerMoveState : BasicState
         _velocity = _parent.moveHandler.velocity;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // The lerp factor is 20 * deltaTime, so at 60 fps about a third of the gap to the target
         // speed closes each frame.

@@ -47,7 +47,7 @@ public class PlayerNormalMoveState : BasicState
         _runStateTime = 0;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // The timer advances before the checks, so a timeCreate of 0 spawns on the first frame.
         _runStateTime += Time.deltaTime;

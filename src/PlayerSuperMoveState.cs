@@ -48,7 +48,7 @@ public class PlayerSuperMoveState : BasicState
         SingletonMono<CameraFxHandle>.I.ShakeShort();
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(_isHitOP == false && _runStateTime < stateData.moveTime)
         {

@@ -9,7 +9,7 @@ public class StrongDashAttackState : BasicState
 
     public override void ReloadState(ReloadStateParam reloadData)
     {
-        // Setting this stops the dash movement in ExcuseState and lets CheckNextState return to
+        // Setting this stops the dash movement in ExecuteState and lets CheckNextState return to
         // idle.
         _isHitOP = true;
         _runStateTime = 1208f;
@@ -43,7 +43,7 @@ public class StrongDashAttackState : BasicState
         SingletonMono<CameraFxHandle>.I.ShakeShort();
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if(!_isHitOP)
         {

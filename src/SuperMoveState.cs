@@ -43,7 +43,7 @@ public class NPCSuperMoveState : BasicState {
         stateData = _parent.currentPowerData.superMoveData;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Movement stops once the opponent is hit or moveTime has passed.
         if (!_isHitOP && _runStateTime < stateData.moveTime)

@@ -34,7 +34,7 @@ public class NPCDashState : BasicState {
             _parent.KI -= stateData.kiCost;
         }
 
-        public override void ExcuseState()
+        public override void ExecuteState()
         {
             if (!isAtk)
             {

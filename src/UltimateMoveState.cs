@@ -50,7 +50,7 @@ public abstract class UltimateMoveState : BasicState
         isEndSkill = false;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         _runStateTime += Time.deltaTime;
         if (!_isFire)
